@@ -11,7 +11,6 @@ using Bralerio.Shared.DataAccess;
 using Bralerio.Shared.VMGold;
 using Bralerio.AppServices.BridgeFactory.VMGold;
 using Bralerio.AppServices.BridgeFactory.VMGold.LookUp;
-using Bralerio.AppServices.IBridge.VMGold;
 using Bralerio.AppServices.IBridge.VMGold.LookUp;
 using Bralerio.Shared;
 using Bralerio.Web.UI.MF;

@@ -219,6 +219,8 @@ namespace Bralerio.Web.UI.MF
                 Session[SessionVariables.DistributorName] = distributor.Rows[0]["CustomerName"];
                 Session[SessionVariables.Address1] = distributor.Rows[0]["Address1"];
                 Session[SessionVariables.Address2] = distributor.Rows[0]["Address2"];
+                Session[SessionVariables.Telephone] = distributor.Rows[0]["Telephone"];
+                Session[SessionVariables.WebAddress] = distributor.Rows[0]["WebAddress"];
             }
         }
 
