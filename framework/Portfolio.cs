@@ -41,6 +41,17 @@ namespace Bralerio.AppServices.Bridge.VMGold.MF
         public DateTime? NAVDate;
         public List<Transaction> Transactions = new List<Transaction>();
 
+        /// <summary>
+        /// The folio number, or with showPartial > 0 only its last showPartial characters after
+        /// an X for each one left out.
+        /// </summary>
+        public string FolioNumber(int showPartial)
+        {
+            if (showPartial <= 0 || showPartial >= FoliNumb.Length)
+                return FoliNumb;
+            return new string('X', FoliNumb.Length - showPartial) + FoliNumb.Substring(FoliNumb.Length - showPartial);
+        }
+
         public decimal Units
         {
             get { return Transactions.Sum(t => t.Units * t.UnitSign); }
