@@ -19,7 +19,7 @@ namespace Bralerio.Web.UI.MF
 		#region -  -
 
         private Bralerio.Shared.Report.Crystal.IReport report = null;
-        private ReportEngine reportEngine = null;
+        private Bralerio.Shared.Report.Crystal.VMGold.ReportEngine reportEngine = null;
         private IReportProcess iReportProcess = null;
 
         private string appDBName;

@@ -25,7 +25,7 @@ namespace Bralerio.Web.UI.MF
         #region private Members
 
         IReport report;
-		ReportEngine reportEngine;
+		Bralerio.Shared.Report.Crystal.VMGold.ReportEngine reportEngine;
 
         string appDBName;
         string groupID;

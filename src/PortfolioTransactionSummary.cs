@@ -46,7 +46,7 @@ namespace Bralerio.Web.UI.MF
         /// reference as well.
         /// </summary>
         private IReport report;
-        private ReportEngine reportEngine;
+        private Bralerio.Shared.Report.Crystal.VMGold.ReportEngine reportEngine;
         private string appDBName;
         static public string DBName
         {
