@@ -18,7 +18,7 @@ dotnet build src/Web.csproj -nologo -v q
 [ -f run/nginx.pid ] && kill "$(cat run/nginx.pid)" 2>/dev/null && sleep 1 || true
 pkill -f "fastcgi-mono-server4.exe /applications=/:$PWD/src/" || true
 pkill -f "smtpd -n -c DebuggingServer 127.0.0.1:2525" || true
-(python3 -m smtpd -n -c DebuggingServer 127.0.0.1:2525 > run/mail.log 2>&1 &)
+(python3 -u -m smtpd -n -c DebuggingServer 127.0.0.1:2525 > run/mail.log 2>&1 &)
 (cd src && fastcgi-mono-server4 /applications=/:"$PWD"/ /socket=tcp:127.0.0.1:9000 > ../run/fastcgi.log 2>&1 &)
 nginx -p "$PWD/" -c ops/nginx.conf -e run/nginx-error.log
 for i in $(seq 60); do
