@@ -38,6 +38,10 @@ namespace Bralerio.AppServices.BridgeFactory.VMGold.MF
         {
             switch (client)
             {
+                case Bralerio.Shared.VMGold.MF.REClient.Revml:
+                    return new TransactionSummaryProcess(dataLib);
+                case Bralerio.Shared.VMGold.MF.REClient.ShortTermGainLoss:
+                    return new ShortTermGainLossProcess(dataLib);
                 default:
                     throw new ArgumentException("No report process for " + client);
             }
