@@ -998,8 +998,8 @@ namespace Bralerio.Web.UI.MF
                     noOfMembers = noOfMembers + 1;
 
                     // Closes the previous member before the new header is added. A member with one
-                    // detail row gets no total row, and its sums carry into the next member
-                    // because they are cleared only here.
+                    // detail row gets no total row; its sums are cleared after this block all the
+                    // same, so they do not carry into the next member.
                     if ((rowIndex != 0) && (memberRowCount > 1))
                     {
                         totalRow = reportTable.NewRow();
@@ -1021,6 +1021,7 @@ namespace Bralerio.Web.UI.MF
                         memberShortTerm = 0;
                         memberRowCount = 0;
                     }
+                    memberRedemption = memberSTT = memberPurchase = memberLongTerm = memberShortTerm = 0;
 
                     // This is the header row. GrouID 0 together with a nonzero MembInde is what
                     // MergeRow uses to draw it as a name row.
