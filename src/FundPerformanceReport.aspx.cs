@@ -231,6 +231,7 @@ namespace Bralerio.Web.UI.MF
             {
                 this.grdFundPerformance.DataSource = FundData;
                 this.grdFundPerformance.DataBind();
+                MergeRow();
 
                 // The first row is highlighted by default after each rebind.
                 grdFundPerformance.Rows[0].Selected = true;
