@@ -468,9 +468,8 @@ namespace Bralerio.Web.UI.MF
         }
 
         /// <summary>
-        /// The returnType and defaultRankPeriod fields are reset to their defaults on each request.
-        /// This handler changes only returnType, so the period reverts to "W~1" rather than keeping
-        /// the dropdown's current choice.
+        /// The returnType and defaultRankPeriod fields are reset to their defaults on each request,
+        /// so the period is taken again from the dropdown's current choice.
         /// </summary>
         protected void rdoAbs_CheckedChanged(object sender, System.EventArgs e)
         {
@@ -478,11 +477,12 @@ namespace Bralerio.Web.UI.MF
             {
                 returnType = "Abs";
             }
+            defaultRankPeriod = cmbDefualtPeriod.SelectedValue;
             GetData();
         }
 
         /// <summary>
-        /// This handler mirrors rdoAbs_CheckedChanged and has the same effect on the period field.
+        /// This handler mirrors rdoAbs_CheckedChanged.
         /// </summary>
         protected void rdoCAGR_CheckedChanged(object sender, System.EventArgs e)
         {
@@ -490,11 +490,12 @@ namespace Bralerio.Web.UI.MF
             {
                 returnType = "Anu";
             }
+            defaultRankPeriod = cmbDefualtPeriod.SelectedValue;
             GetData();
         }
 
         /// <summary>
-        /// Only the period is updated here, and returnType falls back to "Anu" on this request.
+        /// The period is updated here, and returnType is taken again from the ticked return type.
         /// </summary>
         protected void cmbDefualtPeriod_SelectedIndexChanged(object sender, System.EventArgs e)
         {
@@ -502,6 +503,7 @@ namespace Bralerio.Web.UI.MF
             {
                 defaultRankPeriod = cmbDefualtPeriod.SelectedValue.ToString();
             }
+            returnType = rdoAbs.Checked ? "Abs" : "Anu";
             GetData();
         }
 
