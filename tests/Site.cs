@@ -1,8 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Linq;
 using System.Net;
 using System.Net.Http;
+using System.Text;
 using System.Text.RegularExpressions;
 using System.Web;
 using MySqlConnector;
@@ -57,7 +59,9 @@ namespace Tests
                 int equals = field.IndexOf('=');
                 form[field.Substring(0, equals)] = field.Substring(equals + 1);
             }
-            return Send(new HttpRequestMessage(HttpMethod.Post, Url + page) { Content = new FormUrlEncodedContent(form) });
+            // Encoded here: FormUrlEncodedContent refuses a value as long as a grid's view state.
+            string body = string.Join("&", form.Select(f => HttpUtility.UrlEncode(f.Key) + "=" + HttpUtility.UrlEncode(f.Value)));
+            return Send(new HttpRequestMessage(HttpMethod.Post, Url + page) { Content = new StringContent(body, Encoding.UTF8, "application/x-www-form-urlencoded") });
         }
 
         /// <summary>Opens the page the last response redirected to.</summary>
