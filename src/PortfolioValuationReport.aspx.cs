@@ -9,7 +9,6 @@ using Bralerio.Shared.Web.VMGold;
 using Bralerio.AppServices.BridgeFactory.VMGold.MFWE;
 using Bralerio.AppServices.IBridge.VMGold.MFWE;
 using Infragistics.WebUI.UltraWebGrid;
-using Bralerio.Shared.Report.Crystal.ReportEngine;
 using Bralerio.Shared.Report.CommonLibrary;
 using Bralerio.AppServices.BridgeFactory.VMGold.MF.RECommon;
 using Bralerio.AppServices.BridgeFactory.VMGold.MF.DashBoard;
