@@ -125,7 +125,7 @@ INSERT INTO mfclient.FoliMast VALUES
 INSERT INTO mfclient.TranType VALUES
 ('PUR', 'Purchase', 1), ('ADD', 'Additional Purchase', 1), ('SIP', 'SIP', 1),
 ('RED', 'Redemption', -1), ('SWP', 'SWP', -1), ('SWI', 'Switch In', 1), ('SWO', 'Switch Out', -1),
-('DVP', 'Dividend Paid', 0), ('DVR', 'Dividend Reinvested', 1),
+('DVP', 'Dividend Paid', 0), ('DVR', 'Dividend Reinvestment', 1),
 ('ADI', 'Adjustment In', 1), ('ADO', 'Adjustment Out', -1);
 
 -- Transactions by amount, n days back: the units follow from the NAV of that day.

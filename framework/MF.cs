@@ -42,6 +42,12 @@ namespace Bralerio.AppServices.BridgeFactory.VMGold.MF
                     return new TransactionSummaryProcess(dataLib);
                 case Bralerio.Shared.VMGold.MF.REClient.ShortTermGainLoss:
                     return new ShortTermGainLossProcess(dataLib);
+                case Bralerio.Shared.VMGold.MF.REClient.PortfolioValWeb:
+                    return new PortfolioValuationProcess(dataLib);
+                case Bralerio.Shared.VMGold.MF.REClient.GainLoss:
+                    return new GainLossProcess(dataLib);
+                case Bralerio.Shared.VMGold.MF.REClient.FolioLedger:
+                    return new FolioLedgerProcess(dataLib);
                 default:
                     throw new ArgumentException("No report process for " + client);
             }

@@ -338,7 +338,7 @@ namespace Bralerio.Web.UI.MF
 					Invest =  ((reportTable.Rows[k]["cbunits"]==System.DBNull.Value?0:Convert.ToDecimal(reportTable.Rows[k]["cbunits"])) * (reportTable.Rows[k]["NAV"]==System.DBNull.Value?0:Convert.ToDecimal(reportTable.Rows[k]["NAV"])));
 
 					if(Convert.ToString(reportTable.Rows[k]["TranTypeDesc"]) =="Dividend Reinvestment")
-						DividendsTemp=(reportTable.Rows[k]["CreditAmount"]==System.DBNull.Value?0:Convert.ToDecimal(reportTable.Rows[k]["CreditAmount"]));
+						DividendsTemp+=(reportTable.Rows[k]["CreditAmount"]==System.DBNull.Value?0:Convert.ToDecimal(reportTable.Rows[k]["CreditAmount"]));
 					// Guards against dividing by zero or a negative net investment; Mktvalue then
 					// keeps its previous value.
 					if ((investments-DividendsTemp)>0)
@@ -378,7 +378,7 @@ namespace Bralerio.Web.UI.MF
 						
 						row["FoliNumb"]=Convert.ToString(reportTable.Rows[k-1]["FoliNumb"]);
 						row["trandate"]=Convert.ToDateTime(reportTable.Rows[k-2]["trandate"]);
-						row["TranTypeDesc"]= MakeSummaryString(investments,Dividends,withdrawals,Invest,Mktvalue,xirrtemp);
+						row["TranTypeDesc"]= MakeSummaryString(investments,DividendsTemp,withdrawals,Invest,Mktvalue,xirrtemp);
 						reportTable.Rows.InsertAt(row,k);
 						marketValue=0;
 						invcheck=0;
@@ -386,7 +386,7 @@ namespace Bralerio.Web.UI.MF
 						Mktvalue=0;
 						investments=0;
 						withdrawals=0;
-						Dividends=0;
+						DividendsTemp=0;
 						k++;
 						return reportTable;
 
@@ -420,7 +420,7 @@ namespace Bralerio.Web.UI.MF
 						row["Sequence"]=k;
 						row["FoliNumb"]=Convert.ToString(reportTable.Rows[k-1]["FoliNumb"]);
 						row["trandate"]=Convert.ToDateTime(reportTable.Rows[k-2]["trandate"]);
-						row["TranTypeDesc"]= MakeSummaryString(investments,Dividends,withdrawals,Invest,Mktvalue,xirrtemp);
+						row["TranTypeDesc"]= MakeSummaryString(investments,DividendsTemp,withdrawals,Invest,Mktvalue,xirrtemp);
 						reportTable.Rows.InsertAt(row,k);
 						marketValue=0;
 						invcheck=0;
@@ -428,7 +428,7 @@ namespace Bralerio.Web.UI.MF
 						Mktvalue=0;
 						investments=0;
 						withdrawals=0;
-						Dividends=0;
+						DividendsTemp=0;
 						k++;
 						row=reportTable.NewRow(); 
 						row["Sequence"]=k;

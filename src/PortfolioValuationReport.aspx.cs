@@ -679,7 +679,7 @@ namespace Bralerio.Web.UI.MF
 			string  GroupID="";
 			GroupID=Session[SessionVariables.GroupID].ToString();
 			// The group ID comes from the session, not from the request.
-			Response.Redirect("GroupMembDetails.aspx?&GrouID="+GroupID);
+			Response.Redirect("GroupMembers.aspx?&GrouID="+GroupID);
 		}
 		protected void btntech_Click(object sender, System.EventArgs e)
 		{

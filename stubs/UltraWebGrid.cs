@@ -198,20 +198,21 @@ namespace Infragistics.WebUI.UltraWebGrid
             return s;
         }
 
+        // Cell text is HTML, as the control renders it (e.g. the "&nbsp;" of a summary line).
         static string CellContent(UltraGridColumn col, UltraGridCell cell)
         {
             if (col.Type == ColumnType.CheckBox)
                 return "<input type=\"checkbox\"" + (cell.Value is bool && (bool)cell.Value ? " checked=\"checked\"" : "")
                     + (col.AllowUpdate == AllowUpdate.Yes ? "" : " disabled=\"disabled\"") + " />";
             string text = cell.Text, url = cell.TargetURL;
-            if (string.IsNullOrEmpty(url)) return HttpUtility.HtmlEncode(text);
+            if (string.IsNullOrEmpty(url)) return text;
             int close = url.IndexOf(']');
             if (url.StartsWith("@[") && close > 0)
             {
                 text = url.Substring(2, close - 2);
                 url = url.Substring(close + 1);
             }
-            return "<a href=\"" + HttpUtility.HtmlAttributeEncode(url) + "\">" + HttpUtility.HtmlEncode(text) + "</a>";
+            return "<a href=\"" + HttpUtility.HtmlAttributeEncode(url) + "\">" + text + "</a>";
         }
 
         static void AppendAttributes(StringBuilder sb, bool hidden, Unit width, params GridStyle[] styles)
