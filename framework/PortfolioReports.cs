@@ -2,12 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
-using System.Runtime.CompilerServices;
 using Bralerio.Shared;
 using Bralerio.Shared.DataAccess;
 using Bralerio.Shared.Report;
-
-[assembly: InternalsVisibleTo("Tests")]
 
 namespace Bralerio.AppServices.Bridge.VMGold.MF
 {
