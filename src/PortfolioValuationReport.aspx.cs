@@ -9,7 +9,6 @@ using Bralerio.Shared.Web.VMGold;
 using Bralerio.AppServices.BridgeFactory.VMGold.MFWE;
 using Bralerio.AppServices.IBridge.VMGold.MFWE;
 using Infragistics.WebUI.UltraWebGrid;
-using Bralerio.Shared.Report.Crystal.ReportEngine;
 using Bralerio.Shared.Report.CommonLibrary;
 using Bralerio.AppServices.BridgeFactory.VMGold.MF.RECommon;
 using Bralerio.AppServices.BridgeFactory.VMGold.MF.DashBoard;
@@ -680,7 +679,7 @@ namespace Bralerio.Web.UI.MF
 			string  GroupID="";
 			GroupID=Session[SessionVariables.GroupID].ToString();
 			// The group ID comes from the session, not from the request.
-			Response.Redirect("GroupMembDetails.aspx?&GrouID="+GroupID);
+			Response.Redirect("GroupMembers.aspx?&GrouID="+GroupID);
 		}
 		protected void btntech_Click(object sender, System.EventArgs e)
 		{
