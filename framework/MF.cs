@@ -48,6 +48,10 @@ namespace Bralerio.AppServices.BridgeFactory.VMGold.MF
                     return new GainLossProcess(dataLib);
                 case Bralerio.Shared.VMGold.MF.REClient.FolioLedger:
                     return new FolioLedgerProcess(dataLib);
+                case Bralerio.Shared.VMGold.MF.REClient.AssetAllocation:
+                    return new AssetAllocationProcess(dataLib);
+                case Bralerio.Shared.VMGold.MF.REClient.PortfolioExposure:
+                    return new PortfolioExposureProcess(dataLib);
                 default:
                     throw new ArgumentException("No report process for " + client);
             }
