@@ -446,7 +446,7 @@ namespace Bralerio.Web.UI.MF
 				if (rowcounter < 3)
 				{
 					//to avoid total row in the datasource
-					if (rowcounter != portfolioAssetAllocationData.Tables[tableIndex].Rows.Count - 2)
+					if (rowcounter != portfolioAssetAllocationData.Tables[tableIndex].Rows.Count - 1)
 					{
 						if (tableIndex == 0)
 						{
