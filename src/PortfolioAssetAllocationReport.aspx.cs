@@ -511,6 +511,8 @@ namespace Bralerio.Web.UI.MF
 			else
 			{
 				cmbShowTop.Enabled				= false;
+				// Show all: no top limit.
+				showTop							= 0;
 			}
 
 			if (cmbShowTopSector.Enabled && cmbShowTopSector.SelectedValue != null)
@@ -539,6 +541,8 @@ namespace Bralerio.Web.UI.MF
 			else
 			{
 				cmbShowTopSector.Enabled			= false;
+				// Show all: no top limit.
+				showTop							= 0;
 			}
 			if (cmbShowTop.Enabled && cmbShowTop.SelectedValue != null)
 			{
