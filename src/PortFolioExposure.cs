@@ -267,9 +267,10 @@ namespace Bralerio.Web.UI.MF
             this.reportTable.Columns.Add("Total(%)", typeof(System.String));
             this.reportTable.Columns.Add("Perc", typeof(System.Decimal));
 
-            // Columns from index 5 on are treated as values; the heading mapping assumes the
+            // Columns from index 5 on are treated as values, up to the members' Total column,
+            // the last, which the grand total row stands for; the heading mapping assumes the
             // layout ends at 15, and later columns get no Heading.
-            for (int j = 5; j < grDetail.Columns.Count; j++)
+            for (int j = 5; j < grDetail.Columns.Count - 1; j++)
             {
                 reportRow = this.reportTable.NewRow();
                 switch (j)
