@@ -3,7 +3,9 @@
 <html>
 <head runat="server"><link rel="stylesheet" href="Styles.css" />
 <script type="text/javascript">
+// GO does nothing when the report list shows this report (4).
 function CheckCurrentPage() { return document.getElementById('cmbReports').value != '4'; }
+// A click on a grid's row leaves nothing selected.
 function DeselectAll(gridId, tabNo) { if (window.getSelection) window.getSelection().removeAllRanges(); }
 </script>
 </head>

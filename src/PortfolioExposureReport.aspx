@@ -3,6 +3,7 @@
 <html>
 <head runat="server"><link rel="stylesheet" href="Styles.css" />
 <script type="text/javascript">
+// GO does nothing when the report list shows this report (5).
 function CheckCurrentPage() { return document.getElementById('cmbReports').value != '5'; }
 </script>
 </head>
