@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Linq;
 using Bralerio.Shared.DataAccess;
 using Bralerio.Shared.Report;
 using Bralerio.Shared.VMGold.MF;
@@ -89,7 +90,7 @@ namespace Bralerio.AppServices.Bridge.VMGold.MF
         }
 
         /// <summary>
-        /// The tables as the one data member of the result.
+        /// The tables as the one data member of the result; no data member when they hold no row.
         /// </summary>
         protected static DataMembers Members(params DataTable[] tables)
         {
@@ -97,7 +98,8 @@ namespace Bralerio.AppServices.Bridge.VMGold.MF
             foreach (DataTable table in tables)
                 set.Tables.Add(table);
             DataMembers members = new DataMembers();
-            members.Add(new DataMember(set));
+            if (tables.Any(t => t.Rows.Count > 0))
+                members.Add(new DataMember(set));
             return members;
         }
     }
