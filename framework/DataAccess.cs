@@ -67,11 +67,14 @@ namespace Bralerio.Shared.DataAccess
             connection = null;
         }
 
+        /// <summary>
+        /// The rows of a query. Filled by an adapter: DataTable.Load would make the key columns of
+        /// the joined tables the table's primary key and merge the rows that share them.
+        /// </summary>
         internal DataTable GetDataTable(string sql, params DBParameter[] parameters)
         {
             DataTable table = new DataTable();
-            using (MySqlDataReader reader = Command(sql, parameters).ExecuteReader())
-                table.Load(reader);
+            new MySqlDataAdapter(Command(sql, parameters)).Fill(table);
             return table;
         }
 
