@@ -1,6 +1,9 @@
 using System;
+using System.Collections.Generic;
 using System.Data;
+using System.Linq;
 using Bralerio.Shared.DataAccess;
+using Bralerio.AppServices.Bridge.VMGold.MF;
 using Bralerio.AppServices.IBridge.VMGold.MFWE;
 using Bralerio.AppServices.Bridge.VMGold.MFWE;
 
@@ -29,6 +32,11 @@ namespace Bralerio.AppServices.IBridge.VMGold.MFWE
         bool UpdateChangePassword(string dbName, string password, int groupID);
         bool UpdateLoginName(string dbName, string loginName, int groupID);
         DataRow GetForgotPassword(string dbName, string loginName);
+    }
+
+    public interface IClientPortfolioBridge
+    {
+        DataTable GetClientPortfolioData(string dbName, int groupID);
     }
 }
 
@@ -69,6 +77,8 @@ namespace Bralerio.AppServices.BridgeFactory.VMGold.MFWE
                     return new CommonLibBridge(dataLib);
                 case BridgeFactoryClassList.LoginBridge:
                     return new LoginBridge(dataLib);
+                case BridgeFactoryClassList.ClientPortfolio:
+                    return new ClientPortfolioBridge(dataLib);
                 default:
                     throw new ArgumentException("No bridge for " + factoryClassList);
             }
@@ -205,6 +215,72 @@ namespace Bralerio.AppServices.Bridge.VMGold.MFWE
             DataTable notFound = new DataTable();
             notFound.Columns.Add("BusiEmai", typeof(string));
             return notFound.Rows.Add("NA");
+        }
+    }
+
+    /// <summary>
+    /// The home page's portfolio of a group, in Sequence order: per member a header row (GrouID 0,
+    /// Fund the member's name) then a row per folio, and last the total row (GrouID 0, MembInde 0).
+    /// Dividends are those paid out and reinvested; the absolute return sets the market value,
+    /// redemptions and dividends paid out against the amount invested.
+    /// </summary>
+    internal class ClientPortfolioBridge : IClientPortfolioBridge
+    {
+        private readonly DataLib dataLib;
+
+        internal ClientPortfolioBridge(DataLib dataLib)
+        {
+            this.dataLib = dataLib;
+        }
+
+        public DataTable GetClientPortfolioData(string dbName, int groupID)
+        {
+            List<Folio> folios = Portfolio.Load(dataLib, dbName, groupID, 0);
+            DataTable portfolio = new DataTable();
+            portfolio.Columns.Add("GrouID", typeof(int));
+            portfolio.Columns.Add("GrouCode", typeof(string));
+            portfolio.Columns.Add("MembInde", typeof(short));
+            portfolio.Columns.Add("Member Name", typeof(string));
+            portfolio.Columns.Add("Fund", typeof(string));
+            portfolio.Columns.Add("Folio", typeof(string));
+            portfolio.Columns.Add("Invested Amount", typeof(decimal));
+            portfolio.Columns.Add("Redemptions", typeof(decimal));
+            portfolio.Columns.Add("Dividends", typeof(decimal));
+            portfolio.Columns.Add("NAV", typeof(decimal));
+            portfolio.Columns.Add("As On", typeof(string));
+            portfolio.Columns.Add("Change From Previous Day", typeof(decimal));
+            portfolio.Columns.Add("Units Held", typeof(decimal));
+            portfolio.Columns.Add("Market Value", typeof(decimal));
+            portfolio.Columns.Add("Portfolio Weight (%)", typeof(decimal));
+            portfolio.Columns.Add("Absolute Return (%)", typeof(decimal));
+            portfolio.Columns.Add("Sequence", typeof(int));
+            portfolio.Columns.Add("FoliID", typeof(int));
+            decimal marketValue = folios.Sum(f => f.MarketValue);
+            Folio previous = null;
+            foreach (Folio f in folios)
+            {
+                if (previous == null || previous.MembID != f.MembID)
+                    portfolio.Rows.Add(0, f.GrouCode, f.MembInde, f.Investor, f.Investor, null, null, null, null, null, null, null, null, null, null, null,
+                        portfolio.Rows.Count, null);
+                portfolio.Rows.Add(f.GrouID, f.GrouCode, f.MembInde, f.Investor, f.FundShorName, f.FoliNumb, f.Invested, f.Realised,
+                    f.DividendPaid + f.DividendReinvested, f.NAV, f.NAVDate.HasValue ? f.NAVDate.Value.ToString("dd/MM/yyyy") : "",
+                    f.PrevNAV == 0 ? (object)null : f.NAV - f.PrevNAV, f.Units, f.MarketValue, Percent(f.MarketValue, marketValue),
+                    Percent(f.MarketValue + f.Realised + f.DividendPaid - f.Invested, f.Invested), portfolio.Rows.Count, f.FoliID);
+                previous = f;
+            }
+            decimal invested = folios.Sum(f => f.Invested), realised = folios.Sum(f => f.Realised), dividendPaid = folios.Sum(f => f.DividendPaid);
+            portfolio.Rows.Add(0, previous == null ? "" : previous.GrouCode, 0, "", "Total", "", invested, realised,
+                dividendPaid + folios.Sum(f => f.DividendReinvested), null, "", null, null, marketValue, Percent(marketValue, marketValue),
+                Percent(marketValue + realised + dividendPaid - invested, invested), portfolio.Rows.Count, null);
+            return portfolio;
+        }
+
+        /// <summary>
+        /// part in percent of whole, or null when whole is nil.
+        /// </summary>
+        private static object Percent(decimal part, decimal whole)
+        {
+            return whole == 0 ? (object)null : part / whole * 100;
         }
     }
 }

@@ -106,6 +106,7 @@ namespace Bralerio.Web.UI.MF
         private void InitializeComponent()
         {
             grdPortfolio.InitializeLayout+=new Infragistics.WebUI.UltraWebGrid.InitializeLayoutEventHandler(grdPortfolio_InitializeLayout);
+            grdPortfolio.InitializeRow+=new Infragistics.WebUI.UltraWebGrid.InitializeRowEventHandler(grdPortfolio_InitializeRow);
             btnGO.Click+=new System.Web.UI.ImageClickEventHandler(btnGO_Click);
         }
 
@@ -202,7 +203,7 @@ namespace Bralerio.Web.UI.MF
                 else
                 {
                     cell=(UltraGridCell)(grdPortfolio.Rows[i].Cells[(int)GridField.Folio]);
-                    cell.TargetURL = "FolioLedgerReport.aspx?Folio=" + cell.Row.Cells[(int)GridField.Sequence].Text;
+                    cell.TargetURL = "FolioLedgerReport.aspx?Folio=" + cell.Row.Cells[(int)GridField.FoliID].Text;
                     cell.Title="click here to view all transactions pertaining to this folio";
                 }
             }
@@ -399,7 +400,7 @@ namespace Bralerio.Web.UI.MF
             }
             if(Convert.ToInt16(cmbReports.SelectedValue) == 6)
             {
-                Response.Redirect ("PortfolioSummaryReport.aspx"); 
+                Response.Redirect ("PortfolioValuationReport.aspx"); 
             }             
         }
 
