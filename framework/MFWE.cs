@@ -220,7 +220,8 @@ namespace Bralerio.AppServices.Bridge.VMGold.MFWE
 
     /// <summary>
     /// The home page's portfolio of a group, in Sequence order: per member a header row (GrouID 0,
-    /// Fund the member's name) then a row per folio, and last the total row (GrouID 0, MembInde 0).
+    /// Fund the member's name) then a row per folio, and last the total row (GrouID 0, MembInde 0);
+    /// no rows for a group without folios.
     /// Dividends are those paid out and reinvested; the absolute return sets the market value,
     /// redemptions and dividends paid out against the amount invested.
     /// </summary>
@@ -268,8 +269,10 @@ namespace Bralerio.AppServices.Bridge.VMGold.MFWE
                     Percent(f.MarketValue + f.Realised + f.DividendPaid - f.Invested, f.Invested), portfolio.Rows.Count, f.FoliID);
                 previous = f;
             }
+            if (previous == null)
+                return portfolio;
             decimal invested = folios.Sum(f => f.Invested), realised = folios.Sum(f => f.Realised), dividendPaid = folios.Sum(f => f.DividendPaid);
-            portfolio.Rows.Add(0, previous == null ? "" : previous.GrouCode, 0, "", "Total", "", invested, realised,
+            portfolio.Rows.Add(0, previous.GrouCode, 0, "", "Total", "", invested, realised,
                 dividendPaid + folios.Sum(f => f.DividendReinvested), null, "", null, null, marketValue, Percent(marketValue, marketValue),
                 Percent(marketValue + realised + dividendPaid - invested, invested), portfolio.Rows.Count, null);
             return portfolio;
