@@ -68,8 +68,9 @@ namespace Bralerio.Shared.DataAccess
         }
 
         /// <summary>
-        /// The rows of a query. Filled by an adapter: DataTable.Load would make the key columns of
-        /// the joined tables the table's primary key and merge the rows that share them.
+        /// The rows of a query. Filled by an adapter: DataTable.Load would make a key column the
+        /// reader reports (e.g. the GrouID of a join) the table's primary key and merge the rows
+        /// that share it.
         /// </summary>
         internal DataTable GetDataTable(string sql, params DBParameter[] parameters)
         {

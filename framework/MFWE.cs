@@ -221,9 +221,9 @@ namespace Bralerio.AppServices.Bridge.VMGold.MFWE
     /// <summary>
     /// The home page's portfolio of a group, in Sequence order: per member a header row (GrouID 0,
     /// Fund the member's name) then a row per folio, and last the total row (GrouID 0, MembInde 0);
-    /// no rows for a group without folios.
-    /// Dividends are those paid out and reinvested; the absolute return sets the market value,
-    /// redemptions and dividends paid out against the amount invested.
+    /// no rows for a group without folios. Dividends are those paid out (reinvested ones are in the
+    /// units); the absolute return sets the market value, redemptions and dividends against the
+    /// amount invested.
     /// </summary>
     internal class ClientPortfolioBridge : IClientPortfolioBridge
     {
@@ -264,7 +264,7 @@ namespace Bralerio.AppServices.Bridge.VMGold.MFWE
                     portfolio.Rows.Add(0, f.GrouCode, f.MembInde, f.Investor, f.Investor, null, null, null, null, null, null, null, null, null, null, null,
                         portfolio.Rows.Count, null);
                 portfolio.Rows.Add(f.GrouID, f.GrouCode, f.MembInde, f.Investor, f.FundShorName, f.FoliNumb, f.Invested, f.Realised,
-                    f.DividendPaid + f.DividendReinvested, f.NAV, f.NAVDate.HasValue ? f.NAVDate.Value.ToString("dd/MM/yyyy") : "",
+                    f.DividendPaid, f.NAV, f.NAVDate.HasValue ? f.NAVDate.Value.ToString("dd/MM/yyyy") : "",
                     f.PrevNAV == 0 ? (object)null : f.NAV - f.PrevNAV, f.Units, f.MarketValue, Percent(f.MarketValue, marketValue),
                     Percent(f.MarketValue + f.Realised + f.DividendPaid - f.Invested, f.Invested), portfolio.Rows.Count, f.FoliID);
                 previous = f;
@@ -272,9 +272,8 @@ namespace Bralerio.AppServices.Bridge.VMGold.MFWE
             if (previous == null)
                 return portfolio;
             decimal invested = folios.Sum(f => f.Invested), realised = folios.Sum(f => f.Realised), dividendPaid = folios.Sum(f => f.DividendPaid);
-            portfolio.Rows.Add(0, previous.GrouCode, 0, "", "Total", "", invested, realised,
-                dividendPaid + folios.Sum(f => f.DividendReinvested), null, "", null, null, marketValue, Percent(marketValue, marketValue),
-                Percent(marketValue + realised + dividendPaid - invested, invested), portfolio.Rows.Count, null);
+            portfolio.Rows.Add(0, previous.GrouCode, 0, "", "Total", "", invested, realised, dividendPaid, null, "", null, null, marketValue,
+                Percent(marketValue, marketValue), Percent(marketValue + realised + dividendPaid - invested, invested), portfolio.Rows.Count, null);
             return portfolio;
         }
 

@@ -51,7 +51,7 @@ namespace Tests
             DataTable folios = Site.Query(
                 "SELECT o.FoliID, m.MembInde, m.ShorName, f.FundShorName, o.FoliNumb, " +
                 "SUM(IF(t.TranType IN ('PUR','ADD','SIP','SWI','ADI'), t.Amount, 0)) AS Invested, SUM(IF(t.TranType IN ('RED','SWP','SWO','ADO'), t.Amount, 0)) AS Realised, " +
-                "SUM(IF(t.TranType IN ('DVP','DVR'), t.Amount, 0)) AS Dividends, SUM(IF(t.TranType = 'DVP', t.Amount, 0)) AS Paid, SUM(t.Units * y.UnitSign) AS Units, " +
+                "SUM(IF(t.TranType = 'DVP', t.Amount, 0)) AS Paid, SUM(t.Units * y.UnitSign) AS Units, " +
                 "(SELECT NAV FROM NAVHist n WHERE n.FundID = o.FundID ORDER BY NAVDate DESC LIMIT 1) AS NAV, " +
                 "(SELECT NAV FROM NAVHist n WHERE n.FundID = o.FundID ORDER BY NAVDate DESC LIMIT 1, 1) AS PrevNAV " +
                 "FROM FoliMast o JOIN MembMast m ON m.MembID = o.MembID JOIN FundMast f ON f.FundID = o.FundID " +
@@ -81,7 +81,7 @@ namespace Tests
                 Assert.Equal("<a href=\"FolioLedgerReport.aspx?Folio=" + folio["FoliID"] + "\">" + folio["FoliNumb"] + "</a>", Text(cells[6]));
                 Assert.Equal(R(invested), Number(cells[7]));
                 Assert.Equal(R(realised), Number(cells[8]));
-                Assert.Equal(R(Convert.ToDecimal(folio["Dividends"])), Number(cells[9]));
+                Assert.Equal(R(Convert.ToDecimal(folio["Paid"])), Number(cells[9]));
                 Assert.Equal(nav, Number(cells[10]));
                 Assert.Equal(nav - prevNAV, Number(cells[12]));
                 Assert.EndsWith(nav > prevNAV ? "color:Green" : "color:Red", cells[12].Split('|')[0]);
@@ -99,7 +99,7 @@ namespace Tests
             decimal allPaid = folios.Rows.Cast<DataRow>().Sum(r => Convert.ToDecimal(r["Paid"]));
             Assert.Equal(R(allInvested), Number(sum[7]));
             Assert.Equal(R(allRealised), Number(sum[8]));
-            Assert.Equal(R(folios.Rows.Cast<DataRow>().Sum(r => Convert.ToDecimal(r["Dividends"]))), Number(sum[9]));
+            Assert.Equal(R(allPaid), Number(sum[9]));
             Assert.Equal(R(total), Number(sum[14]));
             Assert.Equal("100.00", Text(sum[15]));
             Assert.Equal(R((total + allRealised + allPaid - allInvested) / allInvested * 100, 2), Number(sum[16]));
