@@ -22,26 +22,26 @@ namespace Tests
         {
             Site site = new Site().SignIn();
             site.Get(Page);
-            List<string[]> companies = Rows(site.Html, "UltraWebGrid1");
+            List<string[]> companies = Site.Rows(site.Html, "UltraWebGrid1");
             Assert.Equal(11, companies.Count);
             List<decimal> values = companies.Take(10).Select(r => decimal.Parse(r[2])).ToList();
             Assert.Equal(values.OrderByDescending(v => v), values);
-            Assert.Equal(new[] { "Total ", companies.Take(10).Sum(r => decimal.Parse(r[1])).ToString("0.00") }, companies[10].Take(2));
-            Assert.Equal(companies.Take(10).Select(r => r[0]), Rows(site.Html, "UltraChart1").Select(r => r[1]));
+            Assert.Equal(new[] { "Total", companies.Take(10).Sum(r => decimal.Parse(r[1])).ToString("0.00") }, companies[10].Take(2));
+            Assert.Equal(companies.Take(10).Select(r => r[0]), Site.Rows(site.Html, "UltraChart1").Select(r => r[1]));
             Assert.Contains("Top 3 Companies : " + companies.Take(3).Sum(r => decimal.Parse(r[1])) + "%", site.Text);
 
             // The label counts the last row shown too.
             site.Post(Page, "__EVENTTARGET=cmbShowTop", "cmbShowTop=3", "Company=rdoShowTopCompany", "Sector=rdoShowTopSector");
-            companies = Rows(site.Html, "UltraWebGrid1");
+            companies = Site.Rows(site.Html, "UltraWebGrid1");
             Assert.Equal(4, companies.Count);
             Assert.Contains("Top 3 Companies : " + companies.Take(3).Sum(r => decimal.Parse(r[1])) + "%", site.Text);
 
             site.Post(Page, "__EVENTTARGET=rdoShowAllTop", "Company=rdoShowAllTop", "Sector=rdoShowTopSector");
             int held = Convert.ToInt32(Site.Query("SELECT COUNT(DISTINCT h.CompID) FROM FundHold h JOIN FoliMast o ON o.FundID = h.FundID JOIN MembMast m ON m.MembID = o.MembID WHERE m.GrouID = 1").Rows[0][0]);
-            Assert.Equal(held + 1, Rows(site.Html, "UltraWebGrid1").Count);
+            Assert.Equal(held + 1, Site.Rows(site.Html, "UltraWebGrid1").Count);
 
             site.Post(Page, "__EVENTTARGET=cmbShowSector", "cmbShowSector=3", "Company=rdoShowAllTop", "Sector=rdoShowTopSector");
-            List<string[]> sectors = Rows(site.Html, "UltraWebGrid2");
+            List<string[]> sectors = Site.Rows(site.Html, "UltraWebGrid2");
             Assert.Equal(4, sectors.Count);
             Assert.Contains("Top 3 Sectors : " + sectors.Take(3).Sum(r => decimal.Parse(r[1])) + "%", site.Text);
         }
@@ -59,7 +59,7 @@ namespace Tests
                 .Where(r => r["FundSubCateID"].Equals(s["FundSubCateID"])).Sum(r => (decimal)r["MV"]))).ToList();
             decimal total = values.Sum();
             Assert.Equal(Math.Round(folios.Rows.Cast<DataRow>().Sum(r => (decimal)r["MV"])), total);
-            List<string[]> rows = Rows(site.Html, "grdPortExpo");
+            List<string[]> rows = Site.Rows(site.Html, "grdPortExpo");
             Assert.Equal(subCategories.Rows.Count + 1, rows.Count);
             for (int i = 0; i < subCategories.Rows.Count; i++)
             {
@@ -69,7 +69,7 @@ namespace Tests
                 Assert.Equal(Math.Round(values[i] * 100 / total, 2), decimal.Parse(row[2].TrimEnd('%')));
             }
             Assert.Equal(new[] { "Total Market Value", total.ToString(), "100%" }, rows[10].Where(c => c != "").Take(3));
-            List<string[]> slices = Rows(site.Html, "UltraChartExpo");
+            List<string[]> slices = Site.Rows(site.Html, "UltraChartExpo");
             Assert.Equal(new[] { "Large Cap", "Mid Cap", "ELSS", "Liquid", "Income", "Equity Oriented" }, slices.Select(s => s[1]));
         }
 
@@ -165,17 +165,6 @@ namespace Tests
             {
                 dataLib.Close();
             }
-        }
-
-        /// <summary>
-        /// The body rows of a rendered grid or chart table, the text of each shown cell.
-        /// </summary>
-        private static List<string[]> Rows(string html, string id)
-        {
-            string table = Regex.Match(html, "<table id=\"" + id + "\".*?</table>", RegexOptions.Singleline).Value;
-            return Regex.Matches(table, "<tr.*?</tr>", RegexOptions.Singleline).Cast<Match>().Skip(1)
-                .Select(r => Regex.Matches(r.Value, "<td(?![^>]*display:none)[^>]*>(.*?)</td>").Cast<Match>()
-                    .Select(c => HttpUtility.HtmlDecode(c.Groups[1].Value)).ToArray()).ToList();
         }
     }
 }

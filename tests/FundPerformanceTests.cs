@@ -14,16 +14,6 @@ namespace Tests
     {
         private const string Page = "FundPerformanceReport.aspx";
 
-        /// <summary>The cells of the rows of a grid or chart table that have cells, as text.</summary>
-        private static List<string[]> Rows(string html, string table)
-        {
-            string found = Regex.Match(html, "<table[^>]*id=\"" + table + "\".*?</table>", RegexOptions.Singleline).Value;
-            return Regex.Matches(found, "<tr[^>]*>(.*?)</tr>", RegexOptions.Singleline).Cast<Match>()
-                .Select(r => Regex.Matches(r.Groups[1].Value, "<td[^>]*>(.*?)</td>").Cast<Match>()
-                    .Select(c => HttpUtility.HtmlDecode(Regex.Replace(c.Groups[1].Value, "<[^>]*>", ""))).ToArray())
-                .Where(cells => cells.Length > 0).ToList();
-        }
-
         /// <summary>A fund's NAVs (or a benchmark's values), oldest first.</summary>
         private static List<KeyValuePair<DateTime, double>> History(string sql, int id)
         {
@@ -83,7 +73,7 @@ namespace Tests
                 "FROM FundMast f JOIN AMCMast a ON a.AMCID = f.AMCID JOIN FundSubCate s ON s.FundSubCateID = f.FundSubCateID JOIN FundCate c ON c.FundCateID = s.FundCateID " +
                 "JOIN NAVHist n ON n.FundID = f.FundID AND n.NAVDate = (SELECT MAX(NAVDate) FROM NAVHist WHERE FundID = f.FundID) " +
                 "WHERE f.FundID IN (SELECT o.FundID FROM FoliMast o JOIN MembMast m ON m.MembID = o.MembID WHERE m.GrouID = 1) ORDER BY f.FundID");
-            List<string[]> rows = Rows(site.Html, "grdFundPerformance");
+            List<string[]> rows = Site.Rows(site.Html, "grdFundPerformance", true);
             Assert.Equal(funds.Rows.Count, rows.Count);
             foreach (DataRow fund in funds.Rows)
             {
@@ -98,10 +88,10 @@ namespace Tests
             // Absolute, then 3 years: absolute 3-year figures, best first; CAGR again keeps 3 years.
             site.Post(Page, Fields("__EVENTTARGET=rdoAbs", "ReturnType=rdoAbs"));
             site.Post(Page, Fields("__EVENTTARGET=cmbDefualtPeriod", "ReturnType=rdoAbs", "cmbDefualtPeriod=Y~3"));
-            List<string[]> absolute = Rows(site.Html, "grdFundPerformance");
+            List<string[]> absolute = Site.Rows(site.Html, "grdFundPerformance", true);
             Assert.True(ranked(absolute, 11));
             site.Post(Page, Fields("__EVENTTARGET=rdoCAGR", "cmbDefualtPeriod=Y~3"));
-            List<string[]> annualised = Rows(site.Html, "grdFundPerformance");
+            List<string[]> annualised = Site.Rows(site.Html, "grdFundPerformance", true);
             Assert.True(ranked(annualised, 11));
             Assert.Equal(absolute.Select(r => r[17]), annualised.Select(r => r[17]));
             Assert.Equal(rows.Single(r => r[17] == "1")[11], annualised.Single(r => r[17] == "1")[11]);
@@ -114,7 +104,7 @@ namespace Tests
             foreach (string field in new[] { "value=\"" + first[18] + "\" readonly=\"ReadOnly\" name=\"txtFundFullName\"", "value=\"" + first[5] + "\" readonly=\"ReadOnly\" name=\"txtSubCat\"",
                 "value=\"" + first[16] + "\" readonly=\"ReadOnly\" name=\"txtClass\"", "value=\"" + first[19] + "\" readonly=\"ReadOnly\" name=\"txtCategory\"" })
                 Assert.Contains(field, site.Html);
-            Assert.Equal(first.Skip(6).Take(8).Select(c => c == "" ? "NaN" : Number(c)), Rows(site.Html, "UltraChartFund").Single().Skip(1).Select(Number));
+            Assert.Equal(first.Skip(6).Take(8).Select(c => c == "" ? "NaN" : Number(c)), Site.Rows(site.Html, "UltraChartFund", true).Single().Skip(1).Select(Number));
         }
 
         [Fact]
@@ -122,9 +112,9 @@ namespace Tests
         {
             Site site = new Site().SignIn();
             site.Get(Page);
-            List<string[]> annualised = Rows(site.Html, "grdFundPerformance");
+            List<string[]> annualised = Site.Rows(site.Html, "grdFundPerformance", true);
             site.Post(Page, Fields("__EVENTTARGET=rdoAbs", "ReturnType=rdoAbs"));
-            List<string[]> absolute = Rows(site.Html, "grdFundPerformance");
+            List<string[]> absolute = Site.Rows(site.Html, "grdFundPerformance", true);
             Assert.Contains(absolute, r => r[12] == "");
             foreach (bool annualise in new[] { false, true })
                 foreach (string[] row in annualise ? annualised : absolute)
@@ -217,8 +207,8 @@ namespace Tests
             Assert.Contains("52 Week High NAV Rs. " + Text(Convert.ToDouble(fund["High"])) + " (", site.Text);
             Assert.Contains("52 Week Low NAV Rs. " + Text(Convert.ToDouble(fund["Low"])) + " (", site.Text);
             Assert.Contains("Last Bonus 1 : 10 (" + Convert.ToDateTime(fund["Bonus"]).ToString("dd/MM/yy", CultureInfo.InvariantCulture) + ")", site.Text);
-            Assert.Equal(new[] { "Codeline", "9.36", "07.80", "Information Technology" }, Rows(site.Html, "grdCompanyAllocation")[0].Skip(4));
-            Assert.Equal(new[] { "Information Technology", "7.80" }, Rows(site.Html, "grdSectorAllocation")[0].Skip(2).Take(2));
+            Assert.Equal(new[] { "Codeline", "9.36", "07.80", "Information Technology" }, Site.Rows(site.Html, "grdCompanyAllocation", true)[0].Skip(4));
+            Assert.Equal(new[] { "Information Technology", "7.80" }, Site.Rows(site.Html, "grdSectorAllocation", true)[0].Skip(2).Take(2));
             Assert.Contains("Top 5 Holdings: Rs. 31.2 crores (100%)", site.Text);
             foreach (string value in new[] { "Open Ended", "Growth", "Equity", "Suresh Iyer", "Harbour Centre, 5 Park Street", "service@harbourmf.example", "Anna Salai, Chennai 600002" })
                 Assert.Contains("value=\"" + value + "\"", site.Html);
@@ -227,7 +217,7 @@ namespace Tests
 
             List<KeyValuePair<DateTime, double>> navs = Navs(2);
             site.Get("FundPerformance1.aspx");
-            List<string[]> returns = Rows(site.Html, "grdFundPerformance");
+            List<string[]> returns = Site.Rows(site.Html, "grdFundPerformance", true);
             Assert.Equal(new[] { "3 Years", Return(navs, d => d.AddYears(-3), false, 3), Return(navs, d => d.AddYears(-3), true, 3) }, returns[5].Select(Number));
             Assert.Equal(new[] { "5 Years", "NaN", "NaN" }, returns[6]);
 
@@ -236,13 +226,13 @@ namespace Tests
             site.Post("BenchmarkSnap.aspx", "__EVENTTARGET=rdoAbs", "ReturnType=rdoAbs", "cmbBenchmark=2");
             List<KeyValuePair<DateTime, double>> index = History("SELECT ValuDate, BencValu FROM BencValu WHERE BencID = @ID ORDER BY ValuDate", 2);
             Assert.Equal(new[] { "3 yrs", Return(navs, d => d.AddYears(-3), false, 3), Return(index, d => d.AddYears(-3), false, 3) },
-                Rows(site.Html, "grdBenchmarkReturns")[5].Select(Number));
+                Site.Rows(site.Html, "grdBenchmarkReturns", true)[5].Select(Number));
 
             site.Get("FundSnapShot.aspx?FundID=3");
             DataRow dividend = Site.Query("SELECT RecoDate, DiviRate, DiviAmou FROM DiviMast WHERE FundID = 3 ORDER BY RecoDate DESC LIMIT 1").Rows[0];
             Assert.Equal(new[] { Convert.ToDateTime(dividend[0]).ToString("dd/MM/yyyy", CultureInfo.InvariantCulture),
                 Convert.ToDecimal(dividend[1]).ToString("000.000000", CultureInfo.InvariantCulture), Convert.ToDecimal(dividend[2]).ToString("000.000000", CultureInfo.InvariantCulture) },
-                Rows(site.Html, "grdDividendHistory")[0]);
+                Site.Rows(site.Html, "grdDividendHistory", true)[0]);
         }
     }
 }

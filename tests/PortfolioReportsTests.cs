@@ -26,7 +26,7 @@ namespace Tests
         {
             Site site = new Site().SignIn();
             Assert.Equal("/PortfolioValuationReport.aspx", site.Location);
-            List<string[]> rows = Rows(site.Follow(), "grdPortfolioReport");
+            List<string[]> rows = Site.Rows(site.Follow(), "grdPortfolioReport", headers: true);
             Assert.Equal(new[] { "Fund Name", "Folio No.", "Days Invtd.", "Investments", "Withdrawals", "Dividends" }, rows[0].Take(6));
             Assert.Equal(new[] { "Rajesh Sharma", "Sunita Sharma", "Arjun Sharma" }, rows.Where(r => r.Length == 1).Select(r => r[0]));
             Assert.Contains("href=\"FolioLedgerReport.aspx?Folio=1003\">LQ-77001</a>", site.Html);
@@ -52,7 +52,7 @@ namespace Tests
             Assert.Equal(1075000m, Number(rows.Last()[3]));
 
             site.Post("PortfolioValuationReport.aspx", "__EVENTTARGET=chkCalCulateXIRR", "chkCalCulateXIRR=on");
-            rows = Rows(site.Html, "grdPortfolioReport");
+            rows = Site.Rows(site.Html, "grdPortfolioReport", headers: true);
             int xirr = Array.IndexOf(rows[0], "XIRR (%)");
             Assert.True(xirr > 0);
             Assert.All(rows.Skip(1).Where(r => r.Length > 1), r => Assert.NotEqual("", r[xirr]));
@@ -62,7 +62,7 @@ namespace Tests
         public void AMemberWithOneFolioHasNoSubtotalAndAGroupOfOneNoGrandTotal()
         {
             Site site = new Site().SignIn("mehta", "Mehta@123");
-            List<string[]> rows = Rows(site.Follow(), "grdPortfolioReport");
+            List<string[]> rows = Site.Rows(site.Follow(), "grdPortfolioReport", headers: true);
             Assert.Equal(3, rows.Count);
             Assert.Equal("Vikram Mehta", rows[1][0]);
             Assert.Equal("5566778/90", rows[2][1]);
@@ -72,7 +72,7 @@ namespace Tests
         public void GainLossShowsEachFoliosGainWithMemberAndGroupTotals()
         {
             Site site = new Site().SignIn();
-            List<string[]> rows = Rows(site.Get("GainLossReport.aspx"), "grdGainLossReport");
+            List<string[]> rows = Site.Rows(site.Get("GainLossReport.aspx"), "grdGainLossReport", headers: true);
             string[] liquid = rows.Single(r => r.Length > 1 && r[1] == "LQ-77001");
             Assert.Equal(new[] { "Sunrise Liquid-G", "LQ-77001" }, liquid.Take(2));
             Assert.Equal(Number(liquid[10]) + 101000 - 300000, Number(liquid[11]), 0);
@@ -83,7 +83,7 @@ namespace Tests
             Assert.InRange(folios.Sum(r => Number(r[11])) - Number(rows.Last()[11]), -7, 7);
 
             site.Post("GainLossReport.aspx", "__EVENTTARGET=chkCalCulateXIRR", "chkCalCulateXIRR=on");
-            Assert.Contains("XIRR (%)", Rows(site.Html, "grdGainLossReport")[0]);
+            Assert.Contains("XIRR (%)", Site.Rows(site.Html, "grdGainLossReport", headers: true)[0]);
         }
 
         [Fact]
@@ -93,7 +93,7 @@ namespace Tests
             site.Get("FolioLedgerReport.aspx");
             Assert.Contains("value=\"" + DateTime.Today.AddMonths(-1).ToString("dd/MM/yyyy") + "\" id=\"tranFromDate\"", site.Html);
             site.Post("FolioLedgerReport.aspx", "tranFromDate=01/01/2026", "tranToDate=31/05/2026", "btnGoData.x=1", "btnGoData.y=1");
-            List<string[]> rows = Rows(site.Html, "grdLedgerReport");
+            List<string[]> rows = Site.Rows(site.Html, "grdLedgerReport", headers: true);
             DataTable listed = Site.Query("SELECT t.TranDate, t.FoliID FROM TranDeta t JOIN FoliMast o ON o.FoliID = t.FoliID JOIN MembMast m ON m.MembID = o.MembID " +
                 "WHERE m.GrouID = 1 AND t.TranDate BETWEEN '2026-01-01' AND '2026-05-31'");
             Assert.Equal(listed.Rows.Count, rows.Count(r => Regex.IsMatch(r[0], @"^\d\d/\d\d/2026$") && r[1] != "Closing Balance"));
@@ -106,15 +106,15 @@ namespace Tests
 
             site.Get("FolioLedgerReport.aspx?Folio=1005");
             Assert.DoesNotContain("id=\"tranFromDate\"", site.Html);
-            rows = Rows(site.Html, "grdLedgerReport");
+            rows = Site.Rows(site.Html, "grdLedgerReport", headers: true);
             decimal reinvested = Convert.ToDecimal(Site.Query("SELECT SUM(Amount) FROM TranDeta WHERE FoliID = 1005 AND TranType = 'DVR'").Rows[0][0]);
             int count = Convert.ToInt32(Site.Query("SELECT COUNT(*) FROM TranDeta WHERE FoliID = 1005").Rows[0][0]);
             Assert.Equal(count, rows.Count(r => Regex.IsMatch(r[0], @"^\d\d/\d\d/\d{4}$") && r[1] != "Closing Balance"));
             Assert.StartsWith("Investments: " + Math.Round(120000 + reinvested) + " Dividends: " + Math.Round(reinvested) + " Withdrawals: 35000 Market Value: ", rows.Last()[0]);
 
             site.Post("FolioLedgerReport.aspx?Folio=1005", "__EVENTTARGET=chkCalCulateXIRR", "chkCalCulateXIRR=on");
-            Assert.Contains(" XIRR: ", Rows(site.Html, "grdLedgerReport").Last()[0]);
-            Assert.Empty(Rows(site.Get("FolioLedgerReport.aspx?Folio=2001"), "grdLedgerReport").Skip(2));
+            Assert.Contains(" XIRR: ", Site.Rows(site.Html, "grdLedgerReport", headers: true).Last()[0]);
+            Assert.Empty(Site.Rows(site.Get("FolioLedgerReport.aspx?Folio=2001"), "grdLedgerReport", headers: true).Skip(2));
         }
 
         [Fact]
@@ -181,17 +181,6 @@ namespace Tests
             {
                 dataLib.Close();
             }
-        }
-
-        /// <summary>The grid's rows as their shown cells' text.</summary>
-        private static List<string[]> Rows(string html, string grid)
-        {
-            string table = Regex.Match(html, "<table id=\"" + grid + "\".*?</table>", RegexOptions.Singleline).Value;
-            return Regex.Matches(table, "<tr[^>]*>(.*?)</tr>", RegexOptions.Singleline).Cast<Match>()
-                .Select(tr => Regex.Matches(tr.Groups[1].Value, "<t[hd]([^>]*)>(.*?)</t[hd]>", RegexOptions.Singleline).Cast<Match>()
-                    .Where(cell => !cell.Groups[1].Value.Contains("display:none"))
-                    .Select(cell => Regex.Replace(HttpUtility.HtmlDecode(Regex.Replace(cell.Groups[2].Value, "<[^>]*>", "")), @"\s+", " ").Trim()).ToArray())
-                .ToList();
         }
 
         private static decimal Number(string text)

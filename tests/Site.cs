@@ -88,6 +88,20 @@ namespace Tests
             return Html;
         }
 
+        /// <summary>
+        /// The rows of the table (a grid or a chart) with that id, each the text of its cells;
+        /// hidden cells and header rows only when asked for.
+        /// </summary>
+        public static List<string[]> Rows(string html, string id, bool hidden = false, bool headers = false)
+        {
+            string table = Regex.Match(html, "<table[^>]*id=\"" + id + "\".*?</table>", RegexOptions.Singleline).Value;
+            return Regex.Matches(table, "<tr[^>]*>(.*?)</tr>", RegexOptions.Singleline).Cast<Match>()
+                .Select(tr => Regex.Matches(tr.Groups[1].Value, "<t([hd])([^>]*)>(.*?)</t[hd]>", RegexOptions.Singleline).Cast<Match>()
+                    .Where(c => (headers || c.Groups[1].Value == "d") && (hidden || !c.Groups[2].Value.Contains("display:none")))
+                    .Select(c => Regex.Replace(HttpUtility.HtmlDecode(Regex.Replace(c.Groups[3].Value, "<[^>]*>", "")), @"\s+", " ").Trim()).ToArray())
+                .Where(cells => cells.Length > 0).ToList();
+        }
+
         /// <summary>Runs SQL on the site's database as the site's user.</summary>
         public static DataTable Query(string sql, params object[] nameValues)
         {

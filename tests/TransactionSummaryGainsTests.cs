@@ -19,7 +19,7 @@ namespace Tests
         public void TransactionSummaryShowsEachFolioWithMemberAndGroupTotals()
         {
             Site site = new Site().SignIn();
-            List<string[]> rows = Rows(site.Get("PortfolioTransactionSummaryReport.aspx"));
+            List<string[]> rows = Site.Rows(site.Get("PortfolioTransactionSummaryReport.aspx"), "grdPortfolioReport");
             Assert.Equal(HttpStatusCode.OK, site.Status);
 
             DataTable folios = Site.Query("SELECT o.FoliID, o.FoliNumb, SUM(IF(t.TranType IN ('PUR','ADD'), t.Amount, 0)) AS IA, SUM(IF(t.TranType = 'RED', t.Amount, 0)) AS RED, " +
@@ -56,7 +56,7 @@ namespace Tests
             {
                 site.Post("ShortTermGainLoss.aspx", "filterYear1=" + option.Groups[1].Value, "btnGoData.x=1", "btnGoData.y=1");
                 Assert.Equal(HttpStatusCode.OK, site.Status);
-                List<string[]> rows = Rows(site.Html);
+                List<string[]> rows = Site.Rows(site.Html, "UgShortTermGainData");
                 List<string[]> details = rows.Where(r => r.Length > 1 && r[0] != "Total" && r[0] != "Grand Total").ToList();
                 if (details.Count == 0)
                 {
@@ -179,18 +179,6 @@ namespace Tests
             Assert.InRange(Convert.ToDecimal(total[3]) - rows.Sum(r => Convert.ToDecimal(r[3])), -rows.Count, rows.Count);
             Assert.Equal(rows.Sum(r => r[12] == "" ? 0 : Convert.ToInt32(r[12])), Convert.ToInt32(total[12]));
             Assert.Equal(rows.Sum(r => r[13] == "" ? 0 : Convert.ToInt32(r[13])), Convert.ToInt32(total[13]));
-        }
-
-        /// <summary>
-        /// The shown cells of each row of the page's grid.
-        /// </summary>
-        private static List<string[]> Rows(string html)
-        {
-            string grid = Regex.Match(html, "<tbody>.*?</tbody>", RegexOptions.Singleline).Value;
-            return Regex.Matches(grid, "<tr[^>]*>(.*?)</tr>", RegexOptions.Singleline).Cast<Match>()
-                .Select(row => Regex.Matches(row.Groups[1].Value, "<td(?![^>]*display:none)[^>]*>(.*?)</td>", RegexOptions.Singleline).Cast<Match>()
-                    .Select(cell => HttpUtility.HtmlDecode(Regex.Replace(cell.Groups[1].Value, "<[^>]*>", "")).Trim()).ToArray())
-                .ToList();
         }
 
         private static Folio NewFolio(decimal nav)
