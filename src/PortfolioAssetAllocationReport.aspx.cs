@@ -711,9 +711,9 @@ namespace Bralerio.Web.UI.MF
         private void btnPDF_Click(object sender, System.Web.UI.ImageClickEventArgs e)
         {
             PDFExport objPDF = new PDFExport();
-            // The export receives the current showTop value, which is 10 unless a top selection
-            // changed it in this same request.
-            objPDF.ShowTop = showTop;
+            // The export takes the company tab's choice as the page shows it: all companies, or
+            // the top count picked (10 while none is).
+            objPDF.ShowTop = !rdoButton.Checked ? 0 : Convert.ToInt32(cmbShowTop.SelectedValue) == 0 ? 10 : Convert.ToInt32(cmbShowTop.SelectedItem.Text);
             objPDF.ExportReport("PortAsseAllo");
             objPDF = null;
         }

@@ -70,6 +70,12 @@ namespace Tests
             return Get(Location.TrimStart('/'));
         }
 
+        /// <summary>A file of the site, as this browser gets it.</summary>
+        public byte[] Download(string path)
+        {
+            return client.GetByteArrayAsync(Url + path).Result;
+        }
+
         public Site SignIn(string login = "sharma", string password = "Sharma@123")
         {
             Get("Login.aspx");
