@@ -90,6 +90,19 @@ namespace Bralerio.AppServices.Bridge.VMGold.MF
         }
 
         /// <summary>
+        /// The folios of the groups in the LookUpID column of the DataView parameter groups, or
+        /// only the folio foliID when it is not 0.
+        /// </summary>
+        protected List<Folio> Folios(ProcessParameters parameters, string groups, int foliID)
+        {
+            string db = Convert.ToString(parameters.Value("AppDBName"));
+            List<Folio> folios = new List<Folio>();
+            foreach (int groupID in Ids(parameters, groups, "LookUpID"))
+                folios.AddRange(Portfolio.Load(dataLib, db, groupID, foliID));
+            return folios;
+        }
+
+        /// <summary>
         /// The tables as the one data member of the result; no data member when they hold no row.
         /// </summary>
         protected static DataMembers Members(params DataTable[] tables)

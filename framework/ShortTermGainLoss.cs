@@ -27,14 +27,12 @@ namespace Bralerio.AppServices.Bridge.VMGold.MF
 
         public override DataMembers ProcessData(ProcessParameters parameters)
         {
-            string db = Convert.ToString(parameters.Value("AppDBName"));
             DateTime start = DateLibrary.Parse(Convert.ToString(parameters.Value("StartDate")));
             DateTime end = DateLibrary.Parse(Convert.ToString(parameters.Value("EndDate")));
             int showPartial = Convert.ToInt32(parameters.Value("ShowPartialFolioNo"));
             DataTable table = NewTable();
-            foreach (int groupID in Ids(parameters, "TempCustomers", "LookUpID"))
-                foreach (Folio folio in Portfolio.Load(dataLib, db, groupID, 0))
-                    AddRows(table, folio, start, end, showPartial);
+            foreach (Folio folio in Folios(parameters, "TempCustomers", 0))
+                AddRows(table, folio, start, end, showPartial);
             return Members(table);
         }
 

@@ -20,12 +20,10 @@ namespace Bralerio.AppServices.Bridge.VMGold.MF
 
         public override DataMembers ProcessData(ProcessParameters parameters)
         {
-            string db = Convert.ToString(parameters.Value("AppDBName"));
             int showPartial = Convert.ToInt32(parameters.Value("ShowPartialFolioNo"));
             DataTable table = NewTable();
-            foreach (int groupID in Ids(parameters, "TempCustomers", "LookUpID"))
-                foreach (Folio folio in Portfolio.Load(dataLib, db, groupID, 0))
-                    AddRow(table, folio, showPartial);
+            foreach (Folio folio in Folios(parameters, "TempCustomers", 0))
+                AddRow(table, folio, showPartial);
             return Members(table);
         }
 
