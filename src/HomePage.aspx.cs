@@ -402,6 +402,14 @@ namespace Bralerio.Web.UI.MF
             {
                 Response.Redirect ("PortfolioValuationReport.aspx"); 
             }             
+            if(Convert.ToInt16(cmbReports.SelectedValue) == 7)
+            {
+                Response.Redirect ("PortfolioTransactionSummaryReport.aspx"); 
+            }
+            if(Convert.ToInt16(cmbReports.SelectedValue) == 8)
+            {
+                Response.Redirect ("ShortTermGainLoss.aspx"); 
+            }
         }
 
         protected void cmbReports_SelectedIndexChanged(object sender, System.EventArgs e)

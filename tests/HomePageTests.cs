@@ -109,8 +109,9 @@ namespace Tests
         public void HomePageGoesToTheChosenReportAndToItsLinksAndLogsOff()
         {
             Site site = new Site().SignIn();
-            string[] pages = { "FundPerformanceReport", "GainLossReport", "FolioLedgerReport", "PortfolioAssetAllocationReport", "PortfolioExposureReport", "PortfolioValuationReport" };
-            for (int report = 1; report <= 6; report++)
+            string[] pages = { "FundPerformanceReport", "GainLossReport", "FolioLedgerReport", "PortfolioAssetAllocationReport", "PortfolioExposureReport", "PortfolioValuationReport",
+                "PortfolioTransactionSummaryReport", "ShortTermGainLoss" };
+            for (int report = 1; report <= 8; report++)
             {
                 site.Get("HomePage.aspx");
                 site.Post("HomePage.aspx", "cmbReports=" + report, "btnGO.x=1", "btnGO.y=1");
