@@ -235,6 +235,9 @@ namespace Bralerio.AppServices.Bridge.VMGold.MF
                     row["TranTypeDesc"] = t.TranTypeDesc;
                     row["TradPric"] = t.TradPric;
                     row[t.UnitSign > 0 ? "CreditAmount" : "DebitAmount"] = t.Amount;
+                    // A reinvested dividend is paid out and put back in: its amount stands on both sides.
+                    if (t.TranType == "DVR")
+                        row["DebitAmount"] = t.Amount;
                     row[t.UnitSign > 0 ? "CreditUnits" : "DebitUnits"] = t.Units;
                     row["cbunits"] = balance;
                     row["AMCShorName"] = f.AMCShorName;

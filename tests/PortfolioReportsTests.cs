@@ -110,7 +110,11 @@ namespace Tests
             decimal reinvested = Convert.ToDecimal(Site.Query("SELECT SUM(Amount) FROM TranDeta WHERE FoliID = 1005 AND TranType = 'DVR'").Rows[0][0]);
             int count = Convert.ToInt32(Site.Query("SELECT COUNT(*) FROM TranDeta WHERE FoliID = 1005").Rows[0][0]);
             Assert.Equal(count, rows.Count(r => Regex.IsMatch(r[0], @"^\d\d/\d\d/\d{4}$") && r[1] != "Closing Balance"));
-            Assert.StartsWith("Investments: " + Math.Round(120000 + reinvested) + " Dividends: " + Math.Round(reinvested) + " Withdrawals: 35000 Market Value: ", rows.Last()[0]);
+            // A reinvested dividend is paid out and put back in; the return counts neither.
+            decimal value = Convert.ToDecimal(Site.Query("SELECT SUM(t.Units * y.UnitSign) * (SELECT n.NAV FROM NAVHist n WHERE n.FundID = o.FundID ORDER BY n.NAVDate DESC LIMIT 1) " +
+                "FROM TranDeta t JOIN TranType y ON y.TranType = t.TranType JOIN FoliMast o ON o.FoliID = t.FoliID WHERE t.FoliID = 1005").Rows[0][0]);
+            Assert.StartsWith("Investments: " + Math.Round(120000 + reinvested) + " Dividends: " + Math.Round(reinvested) + " Withdrawals: " + Math.Round(35000 + reinvested) +
+                " Market Value: " + Math.Round(value) + " Abs. Returns: " + Math.Round((value + 35000 - 120000) * 100 / 120000, 2).ToString("0.00") + "%", rows.Last()[0]);
 
             site.Post("FolioLedgerReport.aspx?Folio=1005", "__EVENTTARGET=chkCalCulateXIRR", "chkCalCulateXIRR=on");
             Assert.Contains(" XIRR: ", Site.Rows(site.Html, "grdLedgerReport", headers: true).Last()[0]);
