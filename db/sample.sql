@@ -60,22 +60,22 @@ INSERT INTO mfclient.FundMast VALUES
 UPDATE mfclient.FundMast SET OpenDate = CURDATE() - INTERVAL 4 YEAR - INTERVAL 40 DAY,
   CloseDate = CURDATE() - INTERVAL 4 YEAR - INTERVAL 10 DAY, InceptionDate = CURDATE() - INTERVAL 4 YEAR WHERE FundID = 2;
 
--- NAVs on weekdays up to the day before the load date, six years back or from inception:
+-- NAVs on weekdays from each fund's inception date up to the day before the load date:
 -- a yearly growth g with a wave of amplitude a around it.
-CREATE TEMPORARY TABLE mfclient.Curve (ID INT, Base DOUBLE, G DOUBLE, A DOUBLE, P DOUBLE, Ph DOUBLE, Since DATE);
+CREATE TEMPORARY TABLE mfclient.Curve (ID INT, Base DOUBLE, G DOUBLE, A DOUBLE, P DOUBLE, Ph DOUBLE);
 INSERT INTO mfclient.Curve VALUES
-(1, 40, 0.12, 0.06, 45, 0.3, '2000-01-01'), (2, 25, 0.15, 0.09, 38, 1.1, CURDATE() - INTERVAL 4 YEAR),
-(3, 30, 0.08, 0.07, 52, 2.0, '2000-01-01'), (4, 18, 0.07, 0.01, 60, 0.7, '2000-01-01'),
-(5, 1500, 0.055, 0.0005, 30, 0.0, '2000-01-01'), (6, 20, 0.09, 0.04, 41, 1.7, '2000-01-01');
+(1, 40, 0.12, 0.06, 45, 0.3), (2, 25, 0.15, 0.09, 38, 1.1),
+(3, 30, 0.08, 0.07, 52, 2.0), (4, 18, 0.07, 0.01, 60, 0.7),
+(5, 1500, 0.055, 0.0005, 30, 0.0), (6, 20, 0.09, 0.04, 41, 1.7);
 INSERT INTO mfclient.NAVHist (FundID, NAVDate, NAV)
-WITH d (dt) AS (SELECT CURDATE() - INTERVAL seq DAY FROM seq_1_to_2200 WHERE seq <= DATEDIFF(CURDATE(), CURDATE() - INTERVAL 6 YEAR))
+WITH d (dt) AS (SELECT CURDATE() - INTERVAL seq DAY FROM seq_1_to_30000 WHERE seq <= DATEDIFF(CURDATE(), (SELECT MIN(InceptionDate) FROM mfclient.FundMast)))
 SELECT c.ID, d.dt, ROUND(c.Base * POW(1 + c.G, DATEDIFF(d.dt, '2015-01-01') / 365) * (1 + c.A * SIN(DATEDIFF(d.dt, '2015-01-01') / c.P + c.Ph)), 4)
-FROM d JOIN mfclient.Curve c ON d.dt >= c.Since WHERE DAYOFWEEK(d.dt) NOT IN (1, 7);
+FROM d JOIN mfclient.Curve c JOIN mfclient.FundMast f ON f.FundID = c.ID AND d.dt >= f.InceptionDate WHERE DAYOFWEEK(d.dt) NOT IN (1, 7);
 
 DELETE FROM mfclient.Curve;
 INSERT INTO mfclient.Curve VALUES
-(1, 8000, 0.11, 0.07, 44, 0.2, NULL), (2, 9000, 0.14, 0.1, 37, 1.0, NULL), (3, 1800, 0.065, 0.008, 58, 0.5, NULL),
-(4, 3000, 0.055, 0.0004, 31, 0.0, NULL), (5, 10000, 0.095, 0.045, 40, 1.5, NULL);
+(1, 8000, 0.11, 0.07, 44, 0.2), (2, 9000, 0.14, 0.1, 37, 1.0), (3, 1800, 0.065, 0.008, 58, 0.5),
+(4, 3000, 0.055, 0.0004, 31, 0.0), (5, 10000, 0.095, 0.045, 40, 1.5);
 INSERT INTO mfclient.BencValu (BencID, ValuDate, BencValu)
 SELECT c.ID, n.NAVDate, ROUND(c.Base * POW(1 + c.G, DATEDIFF(n.NAVDate, '2015-01-01') / 365) * (1 + c.A * SIN(DATEDIFF(n.NAVDate, '2015-01-01') / c.P + c.Ph)), 4)
 FROM (SELECT DISTINCT NAVDate FROM mfclient.NAVHist) n CROSS JOIN mfclient.Curve c;

@@ -120,13 +120,14 @@ namespace Tests
                 foreach (string[] row in annualise ? annualised : absolute)
                 {
                     List<KeyValuePair<DateTime, double>> navs = Navs(int.Parse(row[17]));
-                    double sinceFirst = (navs.Last().Key - navs[0].Key).TotalDays / 365;
+                    DateTime inception = Convert.ToDateTime(Site.Query("SELECT InceptionDate FROM FundMast WHERE FundID = @ID", "@ID", row[17]).Rows[0][0]);
+                    double sinceInception = (navs.Last().Key - inception).TotalDays / 365;
                     Assert.Equal(Return(navs, d => d.AddDays(-7), annualise, 7 / 365.0), row[6]);
                     Assert.Equal(Return(navs, d => d.AddMonths(-6), annualise, 0.5), row[9]);
                     Assert.Equal(Return(navs, d => d.AddYears(-1), annualise, 1), row[10]);
                     Assert.Equal(Return(navs, d => d.AddYears(-3), annualise, 3), row[11]);
                     Assert.Equal(Return(navs, d => d.AddYears(-5), annualise, 5), row[12]);
-                    Assert.Equal(Return(navs, d => navs[0].Key, annualise, sinceFirst), row[13]);
+                    Assert.Equal(Return(navs, d => inception, annualise, sinceInception), row[13]);
                 }
         }
 
