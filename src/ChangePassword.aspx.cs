@@ -117,6 +117,11 @@ namespace Bralerio.Web.UI.MF
             CreateDataConfig objCDC = null;
             WebLibrary objWL = null;
 
+            if (!Page.IsValid)
+            {
+                return;
+            }
+
             try
             {
                 objCDC = new CreateDataConfig();

@@ -81,8 +81,10 @@ namespace Tests
             try
             {
                 site.Get("ChangePassword.aspx");
-                site.Post("ChangePassword.aspx", "txtOldPwd=Wrong@123", "txtNewPwd=Mehta@456", "txtCfmPwd=Mehta@789", "btnSubmit.x=1", "btnSubmit.y=1");
+                site.Post("ChangePassword.aspx", "txtOldPwd=Wrong@123", "txtNewPwd=Mehta@456", "txtCfmPwd=Mehta@456", "btnSubmit.x=1", "btnSubmit.y=1");
                 Assert.Contains("Please enter the valid password", site.Text);
+                // The form is checked on the server too: a confirmation that differs changes nothing.
+                site.Post("ChangePassword.aspx", "txtOldPwd=Mehta@123", "txtNewPwd=Mehta@456", "txtCfmPwd=Mehta@789", "btnSubmit.x=1", "btnSubmit.y=1");
                 Assert.Matches("id=\"CompareNewCfmPwd\"[^>]*style=\"color:Red;\">The new and confirm passwords do not match", site.Html);
 
                 demo.Get("ChangePassword.aspx");
