@@ -147,7 +147,7 @@ namespace Bralerio.Web.UI.MF
 						retPasswordOrig = objWebLibrary.DecryptPassword(retPassword);
 						SendMail();
 						
-						Response.Redirect("ReLogin.aspx?Mode=0&mail='"+retEmailID.ToString()+"'");
+						Response.Redirect("ReLogin.aspx?Mode=0");
 					}
 					else if(retEmailID== "" || retEmailID== "NA") 
 					{

@@ -63,7 +63,7 @@ namespace Bralerio.Web.UI.MF
 			
 			if(mode == 0)
 			{
-				Label1.Text = "The password has been sent successfully on " + mailID + " ,<br>" +
+				Label1.Text = "The password has been sent successfully" + (mailID == "" ? "" : " on " + mailID + " ") + ",<br>" +
 					"please <a href='Login.aspx'>click here</a>" 
 					+ " to Re-Login";
 			}

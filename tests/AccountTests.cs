@@ -108,9 +108,11 @@ namespace Tests
             site.Get("ForgotPassword.aspx");
             long sent = new FileInfo(MailLog()).Length;
             site.Post("ForgotPassword.aspx", "txtLogin=mehta", "btnSubmit.x=1", "btnSubmit.y=1");
-            Assert.Equal("/ReLogin.aspx?Mode=0&mail='vikram@mehta.example'", site.Location);
+            // The member's address is not shown to whoever asked.
+            Assert.Equal("/ReLogin.aspx?Mode=0", site.Location);
             site.Follow();
-            Assert.Contains("The password has been sent successfully on 'vikram@mehta.example'", site.Text);
+            Assert.Contains("The password has been sent successfully, please click here to Re-Login", site.Text);
+            Assert.DoesNotContain("vikram@mehta.example", site.Html);
 
             string mail = NewMail(sent);
             Assert.Contains("From: <noreply@mfportfolio.example>", mail);
