@@ -78,15 +78,14 @@ namespace Bralerio.Web.UI.MF
                 //If session null, Error file is saved in ErrorLog folder directly.
                 if (Context.Session == null)
                 {
-                    // Day, month and year are joined without padding or separators, so 1 November
-                    // 2023 and 11 January 2023 both give "1112023" and share a file.
-                    strPath = "ErrorLog\\Log_" + DateTime.Now.Day + DateTime.Now.Month + DateTime.Now.Year + ".txt";
+                    // Day and month are padded to two digits, so each day has a file of its own.
+                    strPath = "ErrorLog\\Log_" + DateTime.Now.ToString("ddMMyyyy") + ".txt";
                 }
                 else
                 {
                     // With a session, the subdomain prefixes the file name so each subdomain gets
                     // its own daily log. An empty subdomain gives a name starting with "_Log_".
-                    strPath = "ErrorLog\\" + Context.Session[SessionVariables.SubDomain] + "_Log_" + DateTime.Now.Day + DateTime.Now.Month + DateTime.Now.Year + ".txt";
+                    strPath = "ErrorLog\\" + Context.Session[SessionVariables.SubDomain] + "_Log_" + DateTime.Now.ToString("ddMMyyyy") + ".txt";
                 }
                 // The ConfigFilePath setting is prefixed to the relative path as plain text, so it
                 // must end with a path separator.

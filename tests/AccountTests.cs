@@ -38,7 +38,7 @@ namespace Tests
         [Fact]
         public void UnhandledErrorIsLoggedInTheDaysFileAndShowsTheErrorPage()
         {
-            string day = "_Log_" + DateTime.Now.Day + DateTime.Now.Month + DateTime.Now.Year + ".txt";
+            string day = "_Log_" + DateTime.Now.ToString("ddMMyyyy") + ".txt";
             string marker = Guid.NewGuid().ToString("N");
             Site site = new Site();
             site.Get("ReLogin.aspx?Mode=x&mail=" + marker);
