@@ -113,7 +113,9 @@ namespace Bralerio.Web.UI.MF
                     string strReaderType = ConfigurationSettings.AppSettings["ApplicationMode"];			
                     if (strReaderType == null )
                     {
-                        if(!this.IsPostBack && !ShowOnly)
+                        // A postback whose session has ended (no DBName) looks the distributor up
+                        // again, so the sign-in below finds its database.
+                        if((!this.IsPostBack || Session[SessionVariables.DBName] == null) && !ShowOnly)
                         {
                             string strHost = Request.Url.Host;
                             subDomainName = strHost.ToLower().Replace("www.","");

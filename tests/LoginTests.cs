@@ -39,6 +39,11 @@ namespace Tests
             Assert.Equal(4, Convert.ToInt32(session.Rows[0]["AppID"]));
             Assert.Equal(1, Convert.ToInt32(session.Rows[0]["GrouID"]));
             Assert.NotEqual(DBNull.Value, session.Rows[0]["SQLSessID"]);
+
+            // The form posted once its session has ended finds the distributor again.
+            Site later = new Site { Html = new Site().Get("Login.aspx") };
+            later.Post("Login.aspx", "txtLoginName=sharma", "txtPassword=Sharma@123", "btnSignIn.x=1", "btnSignIn.y=1");
+            Assert.Equal("/PortfolioValuationReport.aspx", later.Location);
         }
 
         [Fact]

@@ -30,7 +30,7 @@ namespace Tests
 
         public HttpStatusCode Status { get; private set; }
         public string Location { get; private set; }
-        public string Html { get; private set; }
+        public string Html { get; set; }
 
         /// <summary>The page's text without its tags, white space folded.</summary>
         public string Text
