@@ -203,10 +203,16 @@ namespace Bralerio.Web.UI.MF
             finally
             {
                 // Clears the fields even when an exception escapes, so a reused instance never
-                // keeps a stale report.
+                // keeps a stale report; the report document is closed and disposed, which releases
+                // what the renderer holds for it.
                 report = null;
 
                 this.reportEngine = null;
+                if (repDoc != null)
+                {
+                    repDoc.Close();
+                    repDoc.Dispose();
+                }
                 repDoc = null;
             }
         }
@@ -241,23 +247,22 @@ namespace Bralerio.Web.UI.MF
                 {
                     letterHead.AddressLine2 = Session[SessionVariables.Address2].ToString();
                 }
-                // Telephone and WebAddress are not null-checked; if either is absent from the
-                // session, ToString throws here.
-                if (Session[SessionVariables.Telephone].ToString() != "")
+                // Telephone and WebAddress read as empty when absent from the session.
+                if (Convert.ToString(Session[SessionVariables.Telephone]) != "")
                 {
-                    letterHead.AddressLine3 = Session[SessionVariables.Telephone].ToString();
+                    letterHead.AddressLine3 = Convert.ToString(Session[SessionVariables.Telephone]);
                 }
                 else
                 {
                     // With no telephone, the web address moves up to line 3, and line 4 stays
                     // unset so it is not printed twice.
-                    letterHead.AddressLine3 = Session[SessionVariables.WebAddress].ToString();
+                    letterHead.AddressLine3 = Convert.ToString(Session[SessionVariables.WebAddress]);
                 }
                 // Line 4 carries the web address only when both values exist; otherwise line 3
                 // already holds whichever is present.
-                if (Session[SessionVariables.WebAddress].ToString() != "" && Session[SessionVariables.Telephone].ToString() != "")
+                if (Convert.ToString(Session[SessionVariables.WebAddress]) != "" && Convert.ToString(Session[SessionVariables.Telephone]) != "")
                 {
-                    letterHead.AddressLine4 = Session[SessionVariables.WebAddress].ToString();
+                    letterHead.AddressLine4 = Convert.ToString(Session[SessionVariables.WebAddress]);
                 }
                 letterHead.HeaderStyle = ReportLetterHeadStyle.LeftAlign;
                 // Reads the Themes.xml file from the ReportFilePath folder; a missing file throws

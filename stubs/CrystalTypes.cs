@@ -12,8 +12,9 @@ namespace CrystalDecisions.Shared
 
 namespace CrystalDecisions.CrystalReports.Engine
 {
-    // The site's report engine fills Title, Lines (letterhead, sub-title, parameters) and Tables.
-    public class ReportDocument
+    // The site's report engine fills Title, Lines (letterhead, sub-title, parameters) and Tables;
+    // Close lets them go; Dispose is a component's.
+    public class ReportDocument : System.ComponentModel.Component
     {
         public string Title { get; set; }
         public List<string> Lines { get; } = new List<string>();
@@ -22,6 +23,12 @@ namespace CrystalDecisions.CrystalReports.Engine
         public void ExportToDisk(ExportFormatType formatType, string fileName)
         {
             File.WriteAllBytes(fileName, PlainPdf.Write(Title, Lines, Tables));
+        }
+
+        public void Close()
+        {
+            Lines.Clear();
+            Tables.Clear();
         }
     }
 }
