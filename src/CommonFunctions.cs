@@ -359,7 +359,7 @@ namespace Bralerio.Web.UI.MF
         }
 
         /// <summary>
-        /// Each call replaces the dataconfig field without disposing the previous instance.
+        /// Each call replaces the dataconfig field; its callers dispose it once the lookup is done.
         /// </summary>
         private DataLib GetDataConfigObject()
         {
@@ -390,6 +390,7 @@ namespace Bralerio.Web.UI.MF
             // Profile 0 is passed here and profile 1 in GetGroupMembersDetail; the lookup result
             // differs by that flag.
             dtLookUpdata = objLookUpBridge.LookUpData(LookUpType.GroupMembers, objDBParameters);
+            dataconfig.DisposeDataConfigObject();
             // Only the first row is read; an empty lookup result throws here.
             StrMembID = dtLookUpdata.Rows[0]["MembID"].ToString();
             dtCreatedDt = Convert.ToDateTime(dtLookUpdata.Rows[0]["CreaOn"]);
@@ -444,6 +445,13 @@ namespace Bralerio.Web.UI.MF
             catch
             {
                 throw;
+            }
+            finally
+            {
+                if (dataconfig != null)
+                {
+                    dataconfig.DisposeDataConfigObject();
+                }
             }
             return dtLookUpdata;
 
