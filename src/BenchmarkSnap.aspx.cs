@@ -183,7 +183,7 @@ namespace Bralerio.Web.UI.MF
             double chartyTicks = 7;
             if (min < 0)
             {
-                if (max != 0)
+                if (max > 0)
                 {
                     // Both signs present: the span from min to max is cut into about six steps,
                     // rounded up to a whole number, and each end is pushed out to a multiple of
@@ -207,6 +207,7 @@ namespace Bralerio.Web.UI.MF
                     yrangemin = Math.Ceiling(yrangemin);
                     temp = yrangemin;
                     min = -(yrangemin * chartyTicks);
+                    max = 0;
                 }
             }
             else

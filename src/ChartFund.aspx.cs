@@ -248,7 +248,7 @@ namespace Bralerio.Web.UI.MF
             // ticks every 5.
             if (min < 0)
             {
-                if (max != 0)
+                if (max > 0)
                 {
                     double total = Math.Abs(min) + max;
                     total = Math.Ceiling(total / 6);
@@ -267,6 +267,7 @@ namespace Bralerio.Web.UI.MF
                     minFactor = Math.Ceiling(minFactor);
                     graphMaxFactor = minFactor;
                     min = -(minFactor * graphMax);
+                    max = 0;
                 }
             }
             else

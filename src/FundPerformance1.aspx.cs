@@ -325,8 +325,8 @@ namespace Bralerio.Web.UI.MF
 				//if minimun value is less than 0
 				if(min < 0)
 				{
-					//if maximun value is not equal to 0
-					if(max != 0)
+					//if maximun value is above 0
+					if(max > 0)
 					{
 						//calculate interval and round off
 						double result	= Math.Abs(min) + max;
@@ -346,6 +346,7 @@ namespace Bralerio.Web.UI.MF
 						minValue		= Math.Ceiling(minValue);
 						interValue		= minValue;
 						min				= -(minValue*multiplier);
+						max				= 0;
 					}
 				}
 				else
