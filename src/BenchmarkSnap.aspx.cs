@@ -47,7 +47,8 @@ namespace Bralerio.Web.UI.MF
                 if (Session["fundSnapShotData"] != null)
                 {
                     fundSnapShotData = (DataSet)Session["fundSnapShotData"];
-                    if (fundSnapShotData != null)
+                    // A fund with no snapshot row has nothing to set.
+                    if (fundSnapShotData != null && fundSnapShotData.Tables["REFundSnapShotTable"].Rows.Count > 0)
                     {
                         weFundSnapShotTable = fundSnapShotData.Tables["REFundSnapShotTable"];
                         weBenchmarkReturnsTable = fundSnapShotData.Tables["REBenchmarkReturnsTable"];
@@ -101,13 +102,15 @@ namespace Bralerio.Web.UI.MF
         /// </summary>
         private void SetBenchMarkInformation()
         {
-            // Only the first snapshot row is read. A null BencID clears the selection.
+            // Only the first snapshot row is read. A null BencID selects a blank entry put first,
+            // so no benchmark's returns are shown.
             if (weFundSnapShotTable.Rows[0]["BencID"] != DBNull.Value)
             {
                 cmbBenchmark.SelectedValue = Convert.ToString(weFundSnapShotTable.Rows[0]["BencID"]);
             }
             else
             {
+                cmbBenchmark.Items.Insert(0, new ListItem("", ""));
                 cmbBenchmark.SelectedValue = null;
             }
         }
@@ -133,7 +136,9 @@ namespace Bralerio.Web.UI.MF
             double benchmarkMin = 0;
             double maxChartValue = 0;
             double minChartValue = 0;
-            if (cmbBenchmark.SelectedValue != null)
+            // A blank selection (no benchmark, or an empty list) or no snapshot kept in ViewState
+            // shows nothing.
+            if (cmbBenchmark.SelectedValue != "" && weBenchmarkReturnsTable != null)
             {
                 // The table has to be created before GetBenchmarkChartData runs, because that
                 // method adds rows to it.
@@ -271,10 +276,11 @@ namespace Bralerio.Web.UI.MF
         /// </summary>
         private void SetBenchmarkReturnsInformation()
         {
-            if (cmbBenchmark.SelectedValue != null)
+            if (cmbBenchmark.SelectedValue != "" && weBenchmarkReturnsTable != null)
             {
                 // The grid is bound only when rows exist, and the column captions are set only
-                // after DataBind has created the band.
+                // after DataBind has created the band. Otherwise it is bound to null, which
+                // clears the returns of a benchmark shown before.
                 if (benchmarkReturnsData.Rows.Count > 0)
                 {
                     grdBenchmarkReturns.DataSource = benchmarkReturnsData;
@@ -284,11 +290,15 @@ namespace Bralerio.Web.UI.MF
                 else
                 {
                     benchmarkReturnsData = null;
+                    grdBenchmarkReturns.DataSource = benchmarkReturnsData;
+                    grdBenchmarkReturns.DataBind();
                 }
             }
             else
             {
                 benchmarkReturnsData = null;
+                grdBenchmarkReturns.DataSource = benchmarkReturnsData;
+                grdBenchmarkReturns.DataBind();
             }
         }
 

@@ -57,7 +57,8 @@ namespace Bralerio.Web.UI.MF
 				{
 					fundSnapShotData = (DataSet)Session["fundSnapShotData"];
 					
-					if(fundSnapShotData != null)
+					// A fund with no snapshot row shows nothing.
+					if(fundSnapShotData != null && fundSnapShotData.Tables["REFundSnapShotTable"].Rows.Count > 0)
 					{				
 						weFundSnapShotTable = fundSnapShotData.Tables["REFundSnapShotTable"];
 										

@@ -199,9 +199,8 @@ namespace Bralerio.Web.UI.MF
             SetDividendHistory();
             SetCompanyInformation();
             SetSectorInformation();
-            // This runs last and reads Rows[0] of REFundSnapShotTable without checking the row
-            // count. An empty snapshot table therefore throws here, even though the earlier steps
-            // tolerate it.
+            // This runs last; like the earlier steps it leaves the page as it is for an empty
+            // snapshot table.
             SetOtherInformation();
             fundSnapShot = null;
         }
@@ -337,8 +336,11 @@ namespace Bralerio.Web.UI.MF
 
             SetAMCInformation();
             SetRegistrarInformation();
-            // This method assumes REFundSnapShotTable has at least one row, unlike
-            // SetFundInformation and the AMC and registrar setters, which check Rows.Count first.
+            // A fund with no snapshot row has nothing more to set.
+            if (fundSnapShotData.Tables["REFundSnapShotTable"].Rows.Count == 0)
+            {
+                return;
+            }
             if (fundSnapShotData.Tables["REFundSnapShotTable"].Rows[0]["NAV"] != DBNull.Value)
             {
                 nav = Convert.ToDouble(fundSnapShotData.Tables["REFundSnapShotTable"].Rows[0]["NAV"]);
@@ -387,7 +389,8 @@ namespace Bralerio.Web.UI.MF
                 {
                     imgUpDown.ImageUrl = @"images\both.jpg";
                     per = Math.Round((navDiff * 100) / nav, 2);
-                    lblChngFromPrev.Text += " " + Convert.ToDouble(fundSnapShotData.Tables["REFundSnapShotTable"].Rows[0]["NAvDiff"]);
+                    // NAvDiff may be null here (no previous NAV), so the change shown is navDiff.
+                    lblChngFromPrev.Text += " " + navDiff;
                     lblChngFromPrev.Text = lblChngFromPrev.Text + " (" + per + "%)";
                     lblChngFromPrev.ForeColor = System.Drawing.Color.Black;
                     lblFundPerformance.ForeColor = System.Drawing.Color.Black;

@@ -235,5 +235,44 @@ namespace Tests
                 Convert.ToDecimal(dividend[1]).ToString("000.000000", CultureInfo.InvariantCulture), Convert.ToDecimal(dividend[2]).ToString("000.000000", CultureInfo.InvariantCulture) },
                 Site.Rows(site.Html, "grdDividendHistory", true)[0]);
         }
+
+        [Fact]
+        public void SnapshotAndItsFramesShowAFundWithoutRowPreviousNAVOrBenchmarkValues()
+        {
+            // No snapshot seen yet: the benchmark frame takes a change of benchmark.
+            Site site = new Site().SignIn();
+            site.Get("BenchmarkSnap.aspx");
+            site.Post("BenchmarkSnap.aspx", "__EVENTTARGET=cmbBenchmark", "ReturnType=rdoCAGR", "cmbBenchmark=2");
+            Assert.Equal(HttpStatusCode.OK, site.Status);
+            foreach (string page in new[] { "FundSnapShot.aspx?FundID=999", "FundPerformance1.aspx", "BenchmarkSnap.aspx" })
+            {
+                site.Get(page);
+                Assert.Equal(HttpStatusCode.OK, site.Status);
+            }
+
+            Site.Query("INSERT INTO FundMast (FundID, AMCID, FundShorName, FundName, FundSubCateID) SELECT 99, AMCID, 'One NAV', 'One NAV Fund', FundSubCateID FROM FundMast WHERE FundID = 1");
+            Site.Query("INSERT INTO NAVHist (FundID, NAVDate, NAV) VALUES (99, '2026-12-11', 10)");
+            Site.Query("INSERT INTO BencMast (BencID, BencShorName, BencName) VALUES (9, 'New Index', 'New Index')");
+            try
+            {
+                // One NAV: unchanged. No benchmark: a blank one and no returns.
+                site.Get("FundSnapShot.aspx?FundID=99");
+                Assert.Contains("Rs.10 Change: 0 (0%)", site.Text);
+                site.Get("BenchmarkSnap.aspx");
+                Assert.Contains("<option selected=\"selected\" value=\"\"></option>", site.Html);
+                Assert.Empty(Site.Rows(site.Html, "grdBenchmarkReturns"));
+                site.Post("BenchmarkSnap.aspx", "__EVENTTARGET=cmbBenchmark", "ReturnType=rdoCAGR", "cmbBenchmark=1");
+                Assert.Equal(7, Site.Rows(site.Html, "grdBenchmarkReturns").Count);
+                // A benchmark with no values clears the returns shown before.
+                site.Post("BenchmarkSnap.aspx", "__EVENTTARGET=cmbBenchmark", "ReturnType=rdoCAGR", "cmbBenchmark=9");
+                Assert.Empty(Site.Rows(site.Html, "grdBenchmarkReturns"));
+            }
+            finally
+            {
+                Site.Query("DELETE FROM NAVHist WHERE FundID = 99");
+                Site.Query("DELETE FROM FundMast WHERE FundID = 99");
+                Site.Query("DELETE FROM BencMast WHERE BencID = 9");
+            }
+        }
     }
 }
