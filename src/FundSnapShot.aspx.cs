@@ -365,10 +365,9 @@ namespace Bralerio.Web.UI.MF
                 if (navDiff > 0.0)
                 {
                     imgUpDown.ImageUrl = @"images\up.jpg";
-                    // Percent change is the difference relative to the current NAV. For example, a
-                    // diff of 0.25 on a NAV of 12.50 gives 2%. The divisor is never zero here only
-                    // if NAV itself is non-zero.
-                    per = Math.Round((navDiff * 100) / nav, 2);
+                    // Percent change is the difference relative to the previous NAV. For example, a
+                    // diff of 0.25 on a NAV of 12.50 (12.25 before) gives 2.04%.
+                    per = Math.Round((navDiff * 100) / (nav - navDiff), 2);
                     // Text is appended to whatever the label already holds from the markup, so the
                     // label's design-time text becomes a prefix.
                     lblChngFromPrev.Text += " " + Convert.ToDouble(fundSnapShotData.Tables["REFundSnapShotTable"].Rows[0]["NAvDiff"]);
@@ -379,7 +378,7 @@ namespace Bralerio.Web.UI.MF
                 else if (navDiff < 0)
                 {
                     imgUpDown.ImageUrl = @"images\down.jpg";
-                    per = Math.Round((navDiff * 100) / nav, 2);
+                    per = Math.Round((navDiff * 100) / (nav - navDiff), 2);
                     lblChngFromPrev.Text += " " + Convert.ToDouble(fundSnapShotData.Tables["REFundSnapShotTable"].Rows[0]["NAvDiff"]);
                     lblChngFromPrev.Text = lblChngFromPrev.Text + " (" + per + "%)";
                     lblChngFromPrev.ForeColor = System.Drawing.Color.Red;
@@ -538,7 +537,7 @@ namespace Bralerio.Web.UI.MF
                                         Convert.ToDouble(fundSnapShotData.Tables["REFundCompanyWiseTable"].Rows[2]["MarkValu"]) +
                                         Convert.ToDouble(fundSnapShotData.Tables["REFundCompanyWiseTable"].Rows[3]["MarkValu"]);
                 totalHoldings = Convert.ToDouble(fundSnapShotData.Tables["REFundCompanyWiseTable"].Compute("Sum(MarkValu)", ""));
-                top5HoldingsPercent = Math.Round((top5Holdings * 100) / totalHoldings, 2);
+                top5HoldingsPercent = Math.Round(Convert.ToDouble(fundSnapShotData.Tables["REFundCompanyWiseTable"].Compute("Sum(PercHold)", "")), 2);
                 lblTopHoldings.Text = "Rs. " + top5Holdings + " crores (" + top5HoldingsPercent + "%)";
             }
             else if (fundSnapShotData.Tables["REFundCompanyWiseTable"].Rows.Count >= 3)
@@ -547,7 +546,7 @@ namespace Bralerio.Web.UI.MF
                                         Convert.ToDouble(fundSnapShotData.Tables["REFundCompanyWiseTable"].Rows[1]["MarkValu"]) +
                                         Convert.ToDouble(fundSnapShotData.Tables["REFundCompanyWiseTable"].Rows[2]["MarkValu"]);
                 totalHoldings = Convert.ToDouble(fundSnapShotData.Tables["REFundCompanyWiseTable"].Compute("Sum(MarkValu)", ""));
-                top5HoldingsPercent = Math.Round((top5Holdings * 100) / totalHoldings, 2);
+                top5HoldingsPercent = Math.Round(Convert.ToDouble(fundSnapShotData.Tables["REFundCompanyWiseTable"].Compute("Sum(PercHold)", "")), 2);
                 lblTopHoldings.Text = "Rs. " + top5Holdings + " crores (" + top5HoldingsPercent + "%)";
             }
             else if (fundSnapShotData.Tables["REFundCompanyWiseTable"].Rows.Count >= 2)
@@ -555,16 +554,15 @@ namespace Bralerio.Web.UI.MF
                 top5Holdings = Convert.ToDouble(fundSnapShotData.Tables["REFundCompanyWiseTable"].Rows[0]["MarkValu"]) +
                                         Convert.ToDouble(fundSnapShotData.Tables["REFundCompanyWiseTable"].Rows[1]["MarkValu"]);
                 totalHoldings = Convert.ToDouble(fundSnapShotData.Tables["REFundCompanyWiseTable"].Compute("Sum(MarkValu)", ""));
-                top5HoldingsPercent = Math.Round((top5Holdings * 100) / totalHoldings, 2);
+                top5HoldingsPercent = Math.Round(Convert.ToDouble(fundSnapShotData.Tables["REFundCompanyWiseTable"].Compute("Sum(PercHold)", "")), 2);
                 lblTopHoldings.Text = "Rs. " + top5Holdings + " crores (" + top5HoldingsPercent + "%)";
             }
             else if (fundSnapShotData.Tables["REFundCompanyWiseTable"].Rows.Count >= 1)
             {
                 top5Holdings = Convert.ToDouble(fundSnapShotData.Tables["REFundCompanyWiseTable"].Rows[0]["MarkValu"]);
-                // A Sum of zero market value would make this a division by zero, which for doubles
-                // yields NaN or infinity rather than an exception.
+                // With fewer than five rows the share is that of all the fund's holdings listed.
                 totalHoldings = Convert.ToDouble(fundSnapShotData.Tables["REFundCompanyWiseTable"].Compute("Sum(MarkValu)", ""));
-                top5HoldingsPercent = Math.Round((top5Holdings * 100) / totalHoldings, 2);
+                top5HoldingsPercent = Math.Round(Convert.ToDouble(fundSnapShotData.Tables["REFundCompanyWiseTable"].Compute("Sum(PercHold)", "")), 2);
                 lblTopHoldings.Text = "Rs. " + top5Holdings + " crores (" + top5HoldingsPercent + "%)";
             }
             else

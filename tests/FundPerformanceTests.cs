@@ -203,14 +203,14 @@ namespace Tests
                 "FROM NAVHist n WHERE n.FundID = 2 ORDER BY n.NAVDate DESC LIMIT 1").Rows[0];
             double diff = Convert.ToDouble(fund["Diff"]);
             Assert.Contains("Harbour Emerging Equity Fund - Growth NAV ( " + Convert.ToDateTime(fund["NAVDate"]).ToString("dd/MM/yy", CultureInfo.InvariantCulture) + " ): Rs." + Text(Convert.ToDouble(fund["NAV"])), site.Text);
-            Assert.Contains("Change: " + Text(diff) + " (" + Text(Math.Round(diff * 100 / Convert.ToDouble(fund["NAV"]), 2)) + "%)", site.Text);
+            Assert.Contains("Change: " + Text(diff) + " (" + Text(Math.Round(diff * 100 / (Convert.ToDouble(fund["NAV"]) - diff), 2)) + "%)", site.Text);
             Assert.Contains(diff > 0 ? "images\\up.jpg" : diff < 0 ? "images\\down.jpg" : "images\\both.jpg", site.Html);
             Assert.Contains("52 Week High NAV Rs. " + Text(Convert.ToDouble(fund["High"])) + " (", site.Text);
             Assert.Contains("52 Week Low NAV Rs. " + Text(Convert.ToDouble(fund["Low"])) + " (", site.Text);
             Assert.Contains("Last Bonus 1 : 10 (" + Convert.ToDateTime(fund["Bonus"]).ToString("dd/MM/yy", CultureInfo.InvariantCulture) + ")", site.Text);
             Assert.Equal(new[] { "Codeline", "9.36", "07.80", "Information Technology" }, Site.Rows(site.Html, "grdCompanyAllocation", true)[0].Skip(4));
             Assert.Equal(new[] { "Information Technology", "7.80" }, Site.Rows(site.Html, "grdSectorAllocation", true)[0].Skip(2).Take(2));
-            Assert.Contains("Top 5 Holdings: Rs. 31.2 crores (100%)", site.Text);
+            Assert.Contains("Top 5 Holdings: Rs. 31.2 crores (" + Text(Convert.ToDouble(Site.Query("SELECT SUM(PercHold) FROM FundHold WHERE FundID = 2 AND AsOnDate = (SELECT MAX(AsOnDate) FROM FundHold WHERE FundID = 2)").Rows[0][0])) + "%)", site.Text);
             foreach (string value in new[] { "Open Ended", "Growth", "Equity", "Suresh Iyer", "Harbour Centre, 5 Park Street", "service@harbourmf.example", "Anna Salai, Chennai 600002" })
                 Assert.Contains("value=\"" + value + "\"", site.Html);
             Assert.Contains("src=\"FundPerformance1.aspx\"", site.Html);
