@@ -18,8 +18,8 @@ namespace Bralerio.Web.UI.MF
 	{
 		#region private variables
 		/// <summary>
-		/// Instance fields are left null after GetFundSnapshotData runs, so each instance supports
-		/// one call of that method.
+		/// Instance fields are left null after GetFundSnapshotData runs; each call builds its own
+		/// funds table.
 		/// </summary>
 		private DataView dvFunds = null;
 		private DataTable funds = new DataTable();
@@ -52,6 +52,7 @@ namespace Bralerio.Web.UI.MF
 				mfReportClientsDashBoardBridge = mfReportClientsDashBoardBridgeFactory.GetMFRECommonBridge(MFRECommon.FundSnapshotReport);
 
 				// Builds a one-row selection table that marks only the requested fund as selected.
+				funds = new DataTable();
 				funds.Columns.Add("Select",typeof(bool));
 				funds.Columns.Add("LookupID",typeof(int));
 
@@ -91,8 +92,6 @@ namespace Bralerio.Web.UI.MF
 				mfReportClientsDashBoardBridgeFactory = null;
 				mfReportClientsDashBoardBridge = null;
 				processGuiParemeters = null;
-				// The funds table is set to null after the first call, so a second call on the
-				// same instance fails.
 				funds = null ;
 
 			}
