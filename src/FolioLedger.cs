@@ -354,20 +354,19 @@ namespace Bralerio.Web.UI.MF
 					if(!(reportTable.Rows[k]["XIRR"]==System.DBNull.Value))
 						xirrtemp=Convert.ToDecimal(reportTable.Rows[k]["XIRR"]);
 					
-					// On the last row the closing and summary rows are inserted and the method
-					// returns at once.
+					// On the last row the closing and summary rows are added after it and the
+					// method returns at once.
 					if (k == reportTable.Rows.Count-1)
 					{
+						k++;
 						row=reportTable.NewRow();
 						row["AMCShorName"]="C";
 						row["Sequence"]=k;
 						row["TranTypeDesc"]="Closing Balance";
 						row["trandate"]=DateTime.Now;
-						row["TradPric"]=reportTable.Rows[k]["Nav"];
+						row["TradPric"]=reportTable.Rows[k-1]["Nav"];
 						row["cbunits"]=invcheck;
-						row["FoliNumb"]=Convert.ToString(reportTable.Rows[k]["FoliNumb"]);
-						// InsertAt puts the new row before row k, which pushes the current last
-						// data row down one place.
+						row["FoliNumb"]=Convert.ToString(reportTable.Rows[k-1]["FoliNumb"]);
 						reportTable.Rows.InsertAt(row,k);
 						marketValue=0;
 						invcheck=0;

@@ -319,10 +319,11 @@ namespace Bralerio.Web.UI.MF
 
                    
 
-                    // Last data row: write the pending member subtotal and the group total, then
-                    // return.
+                    // Last data row: write the pending member subtotal and the group total after
+                    // it, then return.
                     if (i == grdtbl.Rows.Count - 1)
                     {
+                        i = i + 1;
                         if (MembCnt > 1)
                         {
                             dr = grdtbl.NewRow();
@@ -340,8 +341,7 @@ namespace Bralerio.Web.UI.MF
                             else
                                 dr["XIRR"] = membXirr;
 
-                            // Inserting shifts the current row down, so i is advanced to stay on
-                            // it.
+                            // i is then advanced past the inserted row.
                             grdtbl.Rows.InsertAt(dr, i);
 
                             i = i + 1;
@@ -355,8 +355,7 @@ namespace Bralerio.Web.UI.MF
                             tmpDividend = 0;
                         }
                         
-                        // The group total is inserted at the same index i, ahead of the rows at
-                        // and after that position.
+                        // The group total is inserted at i, after the rows above.
                         if (GroupCnt > 1)
                         {
                             dr = grdtbl.NewRow();

@@ -563,9 +563,10 @@ namespace Bralerio.Web.UI.MF
                     shortterm += (dataList.Rows[intCounter]["ShortTerm"] == DBNull.Value) ? 0 : Math.Round(Convert.ToDecimal(dataList.Rows[intCounter]["ShortTerm"]), 0);
 
                     // Reached only on the last row of the table. The member total and grand total
-                    // go in front of that row, and the method returns at once.
+                    // go after that row, and the method returns at once.
                     if (intCounter == (dataList.Rows.Count - 1))
                     {
+                        intCounter = intCounter + 1;
                         // A member with only one detail row gets no total row. Its detail row
                         // already shows the figures.
                         if (intRowCounter > 1)
@@ -579,8 +580,7 @@ namespace Bralerio.Web.UI.MF
                             dr["Amount"] = decPurcAmount;
                             dr["LongTerm"] = decTotallongTerm;
                             dr["ShortTerm"] = decTotalshortTerm;
-                            // Inserting at the current position pushes the current row down one
-                            // place, so the counter is moved past the inserted row.
+                            // The counter is then moved past the inserted row.
                             dataList.Rows.InsertAt(dr, intCounter);
 
                             decRedemptionAmount = 0;
@@ -946,9 +946,10 @@ namespace Bralerio.Web.UI.MF
                     grandShortTerm += (current["ShortTerm"] == DBNull.Value) ? 0 : Math.Round(Convert.ToDecimal(current["ShortTerm"]), 0);
 
                     // Reached only on the last row of the table. Both closing totals are inserted
-                    // in front of it, and the table is returned without looping again.
+                    // after it, and the table is returned without looping again.
                     if (rowIndex == (reportTable.Rows.Count - 1))
                     {
+                        rowIndex = rowIndex + 1;
                         if (memberRowCount > 1)
                         {
                             totalRow = reportTable.NewRow();
@@ -960,8 +961,8 @@ namespace Bralerio.Web.UI.MF
                             totalRow["Amount"] = memberPurchase;
                             totalRow["LongTerm"] = memberLongTerm;
                             totalRow["ShortTerm"] = memberShortTerm;
-                            // Each InsertAt pushes the current row down. The index moves with it,
-                            // so the grand total lands right after this total row.
+                            // The index then moves past it, so the grand total lands right after
+                            // this total row.
                             reportTable.Rows.InsertAt(totalRow, rowIndex);
 
                             memberRedemption = 0;

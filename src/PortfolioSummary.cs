@@ -277,10 +277,11 @@ namespace Bralerio.Web.UI.MF
                     GrandAmountpayble = (dtnew.Rows[currRowLoc]["Adjustdue"] == DBNull.Value ? 0 : Convert.ToDecimal(dtnew.Rows[currRowLoc]["Adjustdue"]));
 
 
-                    // On the last row the pending member subtotal and the grand total are emitted,
-                    // and the method returns from here.
+                    // On the last row the pending member subtotal and the grand total are emitted
+                    // after it, and the method returns from here.
                     if (currRowLoc == dtnew.Rows.Count - 1)
                     {
+                        currRowLoc++;
                         if (count > 1)
                         {
                             dr = dtnew.NewRow();

@@ -348,8 +348,8 @@ namespace Bralerio.Web.UI.MF
                     //For last row in the data table insert total row and second total row if member or group wise
                     if (iRowCount == dtTempTotal.Rows.Count - 1)
                     {
-                        // The subtotal is inserted at iRowCount, which is above the current data
-                        // row, not after it.
+                        // The subtotal is inserted after the current data row.
+                        iRowCount = iRowCount + 1;
                         if (iMemberRowcount > 1)
                         {
                             // A total row has GrouID and MembInde set to 0. That marks it as a

@@ -122,6 +122,22 @@ namespace Tests
         }
 
         [Fact]
+        public void EachReportNumbersItsRowsOnceEachSoTheLastRowsTotalsComeAfterIt()
+        {
+            Site site = new Site().SignIn();
+            foreach (string[] report in new[] { new[] { "PortfolioValuationReport.aspx", "grdPortfolioReport" }, new[] { "GainLossReport.aspx", "grdGainLossReport" },
+                new[] { "PortfolioTransactionSummaryReport.aspx", "grdPortfolioReport" }, new[] { "ShortTermGainLoss.aspx", "UgShortTermGainData" },
+                new[] { "FolioLedgerReport.aspx?Folio=1005", "grdLedgerReport" } })
+            {
+                List<string[]> rows = Site.Rows(site.Get(report[0]), report[1], hidden: true, headers: true);
+                string[] header = rows.First(r => r.Contains("Sequence"));
+                int fromEnd = header.Length - 1 - Array.IndexOf(header, "Sequence");
+                List<int> sequence = rows.Skip(rows.IndexOf(header) + 1).Select(r => int.Parse(r[r.Length - 1 - fromEnd])).ToList();
+                Assert.Equal(sequence.Distinct().OrderBy(n => n), sequence);
+            }
+        }
+
+        [Fact]
         public void HoldingsAndGainsComeFromTheFoliosTransactions()
         {
             DataTable gains = Process(REClient.GainLoss), values = Process(REClient.PortfolioValWeb);
