@@ -386,6 +386,7 @@ namespace Bralerio.Web.UI.MF
 						investments=0;
 						withdrawals=0;
 						DividendsTemp=0;
+						xirrtemp=0;
 						k++;
 						return reportTable;
 
@@ -428,6 +429,7 @@ namespace Bralerio.Web.UI.MF
 						investments=0;
 						withdrawals=0;
 						DividendsTemp=0;
+						xirrtemp=0;
 						k++;
 						row=reportTable.NewRow(); 
 						row["Sequence"]=k;
