@@ -640,6 +640,7 @@ namespace Bralerio.Web.UI.MF
                         decTotalshortTerm = 0;
                         intRowCounter = 0;
                     }
+                    decRedemptionAmount = decSTTAmount = decPurcAmount = decTotallongTerm = decTotalshortTerm = 0;
 
                     // The header copies the index and short name from the row it is put in front
                     // of. On the next pass that same row falls into the matching branch and is
