@@ -619,12 +619,18 @@ namespace Bralerio.Web.UI.MF
 		{
             PortFolioAssetAllocation objPortFolioAssetAllocation = new PortFolioAssetAllocation();
             portfolioAssetAllocationData			= objPortFolioAssetAllocation.GetReportDatatable(Convert.ToString(Session[SessionVariables.DBName]),Convert.ToString(Session[SessionVariables.GroupID]),showTop);
-			// ViewState is written only on the first request. On later postbacks the stored
-			// DataSet keeps the data from first load, even after a new fetch with a different
-			// showTop.
-			if (!IsPostBack)
+			// ViewState keeps what each tab shows, for the charts of later postbacks: the whole
+			// DataSet when both tabs are loaded, else only the reloaded tab's table.
+			if (!IsPostBack || tabIndex == 0)
 			{
 				this.ViewState["PortfolioData"]		= portfolioAssetAllocationData;
+			}
+			else if (portfolioAssetAllocationData != null)
+			{
+				DataSet shownData					= (DataSet)this.ViewState["PortfolioData"];
+				shownData.Tables[tabIndex - 1].Clear();
+				shownData.Tables[tabIndex - 1].Merge(portfolioAssetAllocationData.Tables[tabIndex - 1]);
+				this.ViewState["PortfolioData"]		= shownData;
 			}
 			if (portfolioAssetAllocationData != null)
 			{

@@ -44,6 +44,8 @@ namespace Tests
             List<string[]> sectors = Site.Rows(site.Html, "UltraWebGrid2");
             Assert.Equal(4, sectors.Count);
             Assert.Contains("Top 3 Sectors : " + sectors.Take(3).Sum(r => decimal.Parse(r[1])) + "%", site.Text);
+            // The company chart still shows every company, as its grid does.
+            Assert.Equal(held, Site.Rows(site.Html, "UltraChart1").Count);
         }
 
         [Fact]
