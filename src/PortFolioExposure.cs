@@ -327,9 +327,9 @@ namespace Bralerio.Web.UI.MF
             this.reportTable.Rows.Add(reportRow);
             for (int i = 0; i < this.reportTable.Rows.Count; i++)
             {
-                // If every column sums to zero, sum is 0 and decimal division throws
-                // DivideByZeroException. For example, 25 out of 200 gives 12.5.
-                total = (System.Convert.ToDecimal(this.reportTable.Rows[i][2]) / sum) * 100;
+                // If every column sums to zero (or there are no rows), every share is 0. For
+                // example, 25 out of 200 gives 12.5.
+                total = sum == 0 ? 0 : (System.Convert.ToDecimal(this.reportTable.Rows[i][2]) / sum) * 100;
                 // Index 3 holds the text form with a percent sign and index 4 holds the number, so
                 // mail can show one and sort on the other.
                 this.reportTable.Rows[i][3] = System.Math.Round(total, 2).ToString() + "%";

@@ -73,6 +73,18 @@ namespace Tests
             Assert.Equal(new[] { "Total Market Value", total.ToString(), "100%" }, rows[10].Where(c => c != "").Take(3));
             List<string[]> slices = Site.Rows(site.Html, "UltraChartExpo");
             Assert.Equal(new[] { "Large Cap", "Mid Cap", "ELSS", "Liquid", "Income", "Equity Oriented" }, slices.Select(s => s[1]));
+
+            // A group that has sold all it held has nothing in any sub-category.
+            Site.Query("INSERT INTO TranDeta (TranID, FoliID, TranDate, TranType, Amount, Units, TradPric, STT) VALUES (9999, 2001, '2026-12-01', 'RED', 83000, 607.3606, 136.6, 0)");
+            try
+            {
+                rows = Site.Rows(new Site().SignIn("mehta", "Mehta@123").Get("PortfolioExposureReport.aspx"), "grdPortExpo");
+                Assert.Equal(new[] { "Total Market Value", "0", "0%" }, rows[10].Where(c => c != "").Take(3));
+            }
+            finally
+            {
+                Site.Query("DELETE FROM TranDeta WHERE TranID = 9999");
+            }
         }
 
         [Fact]
