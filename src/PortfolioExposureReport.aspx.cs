@@ -211,7 +211,7 @@ namespace Bralerio.Web.UI.MF
 			lblNAV.Text = "NAVs Updated Upto : " + navUpTo.ToString();
 			// Parsed with the server culture, then reformatted as day/month/year for the report
 			// query. For example, a value parsed as 5 March 2024 becomes "05/03/2024".
-			navUpToDate = Convert.ToDateTime(navUpTo).ToString("dd/MM/yyyy");
+			navUpToDate = Convert.ToDateTime(navUpTo).ToString("dd/MM/yyyy", System.Globalization.CultureInfo.InvariantCulture);
 			lblLastUpdated.Text = CF.GetDataLastUpdatedOn(Session[SessionVariables.DBName].ToString());		
 			CF=null;
 		}
