@@ -157,9 +157,8 @@ namespace Bralerio.Web.UI.MF
                      start = Convert.ToDateTime(filterYear1.SelectedValue).ToString("dd/MM/yyyy");
                      // The end date is one day before the same date a year later. For example, a
                      // start on the 1st of April gives an end on the 31st of March of the next
-                     // year. The start text is parsed back with the current culture, so that
-                     // culture must read day/month/year.
-                     end = Convert.ToDateTime(start).AddYears(1).AddDays(-1).ToString("dd/MM/yyyy");
+                     // year.
+                     end = Convert.ToDateTime(filterYear1.SelectedValue).AddYears(1).AddDays(-1).ToString("dd/MM/yyyy");
                      period = filterYear1.SelectedItem.ToString();
                      // ShowData reads start, end and period from fields, so they must be set
                      // before this call.
@@ -170,7 +169,7 @@ namespace Bralerio.Web.UI.MF
                  // postbacks the dropdown items come back from view state, not from
                  // FillFinancialYear.
                  start = Convert.ToDateTime(filterYear1.SelectedValue).ToString("dd/MM/yyyy");
-                 end = Convert.ToDateTime(start).AddYears(1).AddDays(-1).ToString("dd/MM/yyyy");
+                 end = Convert.ToDateTime(filterYear1.SelectedValue).AddYears(1).AddDays(-1).ToString("dd/MM/yyyy");
                  period = filterYear1.SelectedItem.ToString();
                  
 
