@@ -170,8 +170,8 @@ namespace Bralerio.Web.UI.MF
                 //No Records to Show
             }
 
-            // This runs on every path. It binds the grid, or clears benchmarkReturnsData when
-            // there is nothing to show.
+            // This runs on every path. It binds the grid, or clears it and benchmarkReturnsData
+            // when there is nothing to show.
             SetBenchmarkReturnsInformation();
         }
 
