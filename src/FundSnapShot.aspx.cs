@@ -536,8 +536,8 @@ namespace Bralerio.Web.UI.MF
                                         Convert.ToDouble(fundSnapShotData.Tables["REFundCompanyWiseTable"].Rows[1]["MarkValu"]) +
                                         Convert.ToDouble(fundSnapShotData.Tables["REFundCompanyWiseTable"].Rows[2]["MarkValu"]) +
                                         Convert.ToDouble(fundSnapShotData.Tables["REFundCompanyWiseTable"].Rows[3]["MarkValu"]);
-                totalHoldings = Convert.ToDouble(fundSnapShotData.Tables["REFundCompanyWiseTable"].Compute("Sum(MarkValu)", ""));
-                top5HoldingsPercent = Math.Round(Convert.ToDouble(fundSnapShotData.Tables["REFundCompanyWiseTable"].Compute("Sum(PercHold)", "")), 2);
+                totalHoldings = Convert.ToDouble(fundSnapShotData.Tables["REFundCompanyWiseTable"].Compute("Sum(PercHold)", ""));
+                top5HoldingsPercent = Math.Round(totalHoldings, 2);
                 lblTopHoldings.Text = "Rs. " + top5Holdings + " crores (" + top5HoldingsPercent + "%)";
             }
             else if (fundSnapShotData.Tables["REFundCompanyWiseTable"].Rows.Count >= 3)
@@ -545,24 +545,24 @@ namespace Bralerio.Web.UI.MF
                 top5Holdings = Convert.ToDouble(fundSnapShotData.Tables["REFundCompanyWiseTable"].Rows[0]["MarkValu"]) +
                                         Convert.ToDouble(fundSnapShotData.Tables["REFundCompanyWiseTable"].Rows[1]["MarkValu"]) +
                                         Convert.ToDouble(fundSnapShotData.Tables["REFundCompanyWiseTable"].Rows[2]["MarkValu"]);
-                totalHoldings = Convert.ToDouble(fundSnapShotData.Tables["REFundCompanyWiseTable"].Compute("Sum(MarkValu)", ""));
-                top5HoldingsPercent = Math.Round(Convert.ToDouble(fundSnapShotData.Tables["REFundCompanyWiseTable"].Compute("Sum(PercHold)", "")), 2);
+                totalHoldings = Convert.ToDouble(fundSnapShotData.Tables["REFundCompanyWiseTable"].Compute("Sum(PercHold)", ""));
+                top5HoldingsPercent = Math.Round(totalHoldings, 2);
                 lblTopHoldings.Text = "Rs. " + top5Holdings + " crores (" + top5HoldingsPercent + "%)";
             }
             else if (fundSnapShotData.Tables["REFundCompanyWiseTable"].Rows.Count >= 2)
             {
                 top5Holdings = Convert.ToDouble(fundSnapShotData.Tables["REFundCompanyWiseTable"].Rows[0]["MarkValu"]) +
                                         Convert.ToDouble(fundSnapShotData.Tables["REFundCompanyWiseTable"].Rows[1]["MarkValu"]);
-                totalHoldings = Convert.ToDouble(fundSnapShotData.Tables["REFundCompanyWiseTable"].Compute("Sum(MarkValu)", ""));
-                top5HoldingsPercent = Math.Round(Convert.ToDouble(fundSnapShotData.Tables["REFundCompanyWiseTable"].Compute("Sum(PercHold)", "")), 2);
+                totalHoldings = Convert.ToDouble(fundSnapShotData.Tables["REFundCompanyWiseTable"].Compute("Sum(PercHold)", ""));
+                top5HoldingsPercent = Math.Round(totalHoldings, 2);
                 lblTopHoldings.Text = "Rs. " + top5Holdings + " crores (" + top5HoldingsPercent + "%)";
             }
             else if (fundSnapShotData.Tables["REFundCompanyWiseTable"].Rows.Count >= 1)
             {
                 top5Holdings = Convert.ToDouble(fundSnapShotData.Tables["REFundCompanyWiseTable"].Rows[0]["MarkValu"]);
                 // With fewer than five rows the share is that of all the fund's holdings listed.
-                totalHoldings = Convert.ToDouble(fundSnapShotData.Tables["REFundCompanyWiseTable"].Compute("Sum(MarkValu)", ""));
-                top5HoldingsPercent = Math.Round(Convert.ToDouble(fundSnapShotData.Tables["REFundCompanyWiseTable"].Compute("Sum(PercHold)", "")), 2);
+                totalHoldings = Convert.ToDouble(fundSnapShotData.Tables["REFundCompanyWiseTable"].Compute("Sum(PercHold)", ""));
+                top5HoldingsPercent = Math.Round(totalHoldings, 2);
                 lblTopHoldings.Text = "Rs. " + top5Holdings + " crores (" + top5HoldingsPercent + "%)";
             }
             else
