@@ -43,20 +43,12 @@ namespace Bralerio.AppServices.IBridge.VMGold.MFWE
 namespace Bralerio.AppServices.BridgeFactory.VMGold.MFWE
 {
     /// <summary>
-    /// The bridges of the investor site. Several names stand for one bridge.
+    /// The bridges of the investor site.
     /// </summary>
     public enum BridgeFactoryClassList
     {
         CommonLibBridge,
-        CommonLib = CommonLibBridge,
-        COMMONLIB = CommonLibBridge,
-        CommonLibrary = CommonLibBridge,
-        CommonLibraryBridge = CommonLibBridge,
-        BridgeFactoryClassListCommonLib = CommonLibBridge,
-        MFWE = CommonLibBridge,
         LoginBridge,
-        Login = LoginBridge,
-        LOGINBRIDGE = LoginBridge,
         ClientPortfolio
     }
 

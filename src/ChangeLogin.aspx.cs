@@ -50,7 +50,7 @@ namespace Bralerio.Web.UI.MF
             {
                 objCDC = new CreateDataConfig();
                 objCF = new CommonFunctions();
-                ILoginBridge objLB = (ILoginBridge)objCF.GetBridgeObject(objCDC, BridgeFactoryClassList.LOGINBRIDGE);
+                ILoginBridge objLB = (ILoginBridge)objCF.GetBridgeObject(objCDC, BridgeFactoryClassList.LoginBridge);
                 bool updationResult = objLB.UpdateLoginName(Session[SessionVariables.DBName].ToString(), txtLoginName.Text.Trim(), Convert.ToInt32(Session[SessionVariables.GroupID]));
                 objLB = null;
 

@@ -86,7 +86,7 @@ namespace Bralerio.Web.UI.MF
                 result = false;
                 objCDC = new CreateDataConfig();
                 objCF = new CommonFunctions();
-                ILoginBridge objLB = (ILoginBridge)objCF.GetBridgeObject(objCDC, BridgeFactoryClassList.LOGINBRIDGE);
+                ILoginBridge objLB = (ILoginBridge)objCF.GetBridgeObject(objCDC, BridgeFactoryClassList.LoginBridge);
                 // Session DBName and GroupID must be set, or ToString/Convert throws here. The
                 // match is on the encrypted text, so the stored password must be in the same form
                 // EncryptPassword gives.
@@ -144,7 +144,7 @@ namespace Bralerio.Web.UI.MF
                 string encryptNewPass = objWL.EncryptPassword(txtNewPwd.Text.Trim());
                 if (ret)
                 {
-                    ILoginBridge objLB = (ILoginBridge)objCF.GetBridgeObject(objCDC, BridgeFactoryClassList.LOGINBRIDGE);
+                    ILoginBridge objLB = (ILoginBridge)objCF.GetBridgeObject(objCDC, BridgeFactoryClassList.LoginBridge);
                     updationResult = objLB.UpdateChangePassword(Session[SessionVariables.DBName].ToString(), encryptNewPass, Convert.ToInt32(Session[SessionVariables.GroupID]));
                     objLB = null;
 

@@ -153,7 +153,7 @@ namespace Bralerio.Web.UI.MF
             {
                 configData = new CreateDataConfig();
                 commfun = new CommonFunctions();
-                ICommonLibBridge iCommonBridge = (ICommonLibBridge)commfun.GetBridgeObject(configData, BridgeFactoryClassList.MFWE);
+                ICommonLibBridge iCommonBridge = (ICommonLibBridge)commfun.GetBridgeObject(configData, BridgeFactoryClassList.CommonLibBridge);
                 // The group ID in session must convert to Int32. A missing DBName entry throws on
                 // ToString.
                 grpName = iCommonBridge.GetGroupName(Session[SessionVariables.DBName].ToString(), Convert.ToInt32(Session[SessionVariables.GroupID]));

@@ -220,7 +220,7 @@ namespace Bralerio.Web.UI.MF
                 objDataConfig = new CreateDataConfig();
                 commFun = new CommonFunctions();
                 Bralerio.AppServices.IBridge.VMGold.MFWE.ICommonLibBridge objBridge = (Bralerio.AppServices.IBridge.VMGold.MFWE.ICommonLibBridge)
-                    commFun.GetBridgeObject(objDataConfig, Bralerio.AppServices.BridgeFactory.VMGold.MFWE.BridgeFactoryClassList.CommonLibraryBridge);
+                    commFun.GetBridgeObject(objDataConfig, Bralerio.AppServices.BridgeFactory.VMGold.MFWE.BridgeFactoryClassList.CommonLibBridge);
                 grpName = objBridge.GetGroupName(Session[SessionVariables.DBName].ToString(), Convert.ToInt32(Session[SessionVariables.GroupID]));
                 lblCustName.Text = grpName;
             }

@@ -85,7 +85,7 @@ namespace Bralerio.Web.UI.MF
             {
                 objCDC = new CreateDataConfig();
                 objCF = new CommonFunctions();
-                ICommonLibBridge objCLB = (ICommonLibBridge)objCF.GetBridgeObject(objCDC, BridgeFactoryClassList.COMMONLIB);
+                ICommonLibBridge objCLB = (ICommonLibBridge)objCF.GetBridgeObject(objCDC, BridgeFactoryClassList.CommonLibBridge);
                 grpName = objCLB.GetGroupName(Session[SessionVariables.DBName].ToString(), Convert.ToInt32(Session[SessionVariables.GroupID]));
                 lblCustName.Text = grpName;
             }

@@ -125,7 +125,7 @@ namespace Bralerio.Web.UI.MF
             {
                 objDataConfig  = new CreateDataConfig();
                 objFunctions = new CommonFunctions();
-                ICommonLibBridge objBridge = (ICommonLibBridge)objFunctions.GetBridgeObject(objDataConfig,BridgeFactoryClassList.CommonLib);
+                ICommonLibBridge objBridge = (ICommonLibBridge)objFunctions.GetBridgeObject(objDataConfig,BridgeFactoryClassList.CommonLibBridge);
                 #region Page Logic
                 grpName  = objBridge.GetGroupName (Session[SessionVariables.DBName].ToString(),Convert.ToInt32(Session[SessionVariables.GroupID])) ;
                 lblGrpHeadNm.Text = grpName;

@@ -70,7 +70,7 @@ namespace Bralerio.Web.UI.MF
                     
                     if (subDomainName != "")
                     {
-                        ICommonLibBridge commonBridge = (ICommonLibBridge)objFunctions.GetBridgeObject(objDataConfig,BridgeFactoryClassList.CommonLib);
+                        ICommonLibBridge commonBridge = (ICommonLibBridge)objFunctions.GetBridgeObject(objDataConfig,BridgeFactoryClassList.CommonLibBridge);
                         DataTable distributor = commonBridge.GetDistributorDetails(subDomainName);
                         if (distributor == null)
                             throw new Exception("Failed to locate the Subdomain URL-" + strHost + "Subdomain-" + subDomainName);
@@ -78,7 +78,7 @@ namespace Bralerio.Web.UI.MF
                         //Set Session Variables
                         SetSessionVaribles(distributor);
 
-                        ILoginBridge objLogin = (ILoginBridge)objFunctions.GetBridgeObject(objDataConfig,BridgeFactoryClassList.Login);
+                        ILoginBridge objLogin = (ILoginBridge)objFunctions.GetBridgeObject(objDataConfig,BridgeFactoryClassList.LoginBridge);
                         WebLibrary objWebLibrary = new WebLibrary();
                         string strPwd = objWebLibrary.EncryptPassword (password);
                         #region Page Logic
@@ -122,7 +122,7 @@ namespace Bralerio.Web.UI.MF
 
                             if (subDomainName!="")
                             {
-                                ICommonLibBridge commonBridge = (ICommonLibBridge)objFunctions.GetBridgeObject(objDataConfig,BridgeFactoryClassList.CommonLib);
+                                ICommonLibBridge commonBridge = (ICommonLibBridge)objFunctions.GetBridgeObject(objDataConfig,BridgeFactoryClassList.CommonLibBridge);
                                 DataTable distributor = commonBridge.GetDistributorDetails(subDomainName);
                                 if (distributor == null)
                                     throw new Exception("Failed to locate the Subdomain URL-" + strHost + "Subdomain-" + subDomainName);
@@ -162,7 +162,7 @@ namespace Bralerio.Web.UI.MF
                     {
                         // Image
                         img1.ImageUrl = "../Images/mf1.jpg";
-                        ICommonLibBridge commonBridge = (ICommonLibBridge)objFunctions.GetBridgeObject(objDataConfig,BridgeFactoryClassList.CommonLib);
+                        ICommonLibBridge commonBridge = (ICommonLibBridge)objFunctions.GetBridgeObject(objDataConfig,BridgeFactoryClassList.CommonLibBridge);
                         DataTable distributor = commonBridge.GetDistributorDetails("FM00001");
                         Session[SessionVariables.SubDomain] = "FM00001";
                         Session[SessionVariables.DBName] = "FM00001";
@@ -265,7 +265,7 @@ namespace Bralerio.Web.UI.MF
                 #endregion
                 #region Page Logic
 
-                ILoginBridge objLogin = (ILoginBridge)objFunctions.GetBridgeObject(objDataConfig,BridgeFactoryClassList.Login);
+                ILoginBridge objLogin = (ILoginBridge)objFunctions.GetBridgeObject(objDataConfig,BridgeFactoryClassList.LoginBridge);
 
                 WebLibrary objWebLibrary = new WebLibrary();
 

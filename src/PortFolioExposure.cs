@@ -108,7 +108,7 @@ namespace Bralerio.Web.UI.MF
             {
                 createDataConfig = new CreateDataConfig();
                 commonFunctions = new CommonFunctions();
-                ICommonLibBridge commonLibBridge = (ICommonLibBridge) commonFunctions.GetBridgeObject(createDataConfig, BridgeFactoryClassList.CommonLib);
+                ICommonLibBridge commonLibBridge = (ICommonLibBridge) commonFunctions.GetBridgeObject(createDataConfig, BridgeFactoryClassList.CommonLibBridge);
                 // groupID must parse as an int; non-numeric text throws a FormatException.
                 this.grDetail = commonLibBridge.GetGroupDetails(this.appDBName,Convert.ToInt32(this.groupID));
             }

@@ -289,7 +289,7 @@ namespace Bralerio.Web.UI.MF
 			{
 				objDataconfig	= new CreateDataConfig();
 				objComFunc		= new CommonFunctions();
-                Bralerio.AppServices.IBridge.VMGold.MFWE.ICommonLibBridge objcometlib = (Bralerio.AppServices.IBridge.VMGold.MFWE.ICommonLibBridge)objComFunc.GetBridgeObject(objDataconfig, Bralerio.AppServices.BridgeFactory.VMGold.MFWE.BridgeFactoryClassList.CommonLibrary); 
+                Bralerio.AppServices.IBridge.VMGold.MFWE.ICommonLibBridge objcometlib = (Bralerio.AppServices.IBridge.VMGold.MFWE.ICommonLibBridge)objComFunc.GetBridgeObject(objDataconfig, Bralerio.AppServices.BridgeFactory.VMGold.MFWE.BridgeFactoryClassList.CommonLibBridge); 
 				// The group name is kept in grpName as well as shown on the label. An exception is
 				// rethrown after the data config is disposed in finally.
 				grpName			= objcometlib.GetGroupName(Session[SessionVariables.DBName].ToString(),Convert.ToInt32(Session[SessionVariables.GroupID]));

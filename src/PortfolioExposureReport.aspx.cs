@@ -178,7 +178,7 @@ namespace Bralerio.Web.UI.MF
             {
                 objCDC = new CreateDataConfig();
                 CF= new CommonFunctions();
-                ICommonLibBridge Bridge = (ICommonLibBridge)CF.GetBridgeObject(objCDC, Bralerio.AppServices.BridgeFactory.VMGold.MFWE.BridgeFactoryClassList.CommonLibrary);
+                ICommonLibBridge Bridge = (ICommonLibBridge)CF.GetBridgeObject(objCDC, Bralerio.AppServices.BridgeFactory.VMGold.MFWE.BridgeFactoryClassList.CommonLibBridge);
                 grpName = Bridge.GetGroupName(Session[SessionVariables.DBName].ToString(), Convert.ToInt32(Session[SessionVariables.GroupID]));
                 lblCustName.Text = grpName;
             }

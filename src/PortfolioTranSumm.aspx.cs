@@ -211,7 +211,7 @@ namespace Bralerio.Web.UI.MF
 				objCommon = new CommonFunctions();
 				// Creating an instance for ICommonLibBridge
 				Bralerio.AppServices.IBridge.VMGold.MFWE.ICommonLibBridge objICommonLibBridge =
-					(Bralerio.AppServices.IBridge.VMGold.MFWE.ICommonLibBridge) objCommon.GetBridgeObject(objCreateDataConfig,Bralerio.AppServices.BridgeFactory.VMGold.MFWE.BridgeFactoryClassList.CommonLib);
+					(Bralerio.AppServices.IBridge.VMGold.MFWE.ICommonLibBridge) objCommon.GetBridgeObject(objCreateDataConfig,Bralerio.AppServices.BridgeFactory.VMGold.MFWE.BridgeFactoryClassList.CommonLibBridge);
 
 				// The group name is shown as the customer label and is fetched again on every
 				// request.

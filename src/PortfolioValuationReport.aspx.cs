@@ -262,11 +262,11 @@ namespace Bralerio.Web.UI.MF
 				common=new CommonFunctions();
 				// The bridge is obtained through the config creator, which the finally block
 				// disposes whether or not the lookup throws.
-				Bralerio.AppServices.IBridge.VMGold.MFWE.ICommonLibBridge lookupbridge = (Bralerio.AppServices.IBridge.VMGold.MFWE.ICommonLibBridge)common.GetBridgeObject(configcreator,Bralerio.AppServices.BridgeFactory.VMGold.MFWE.BridgeFactoryClassList.COMMONLIB);		
+				Bralerio.AppServices.IBridge.VMGold.MFWE.ICommonLibBridge commonLibBridge = (Bralerio.AppServices.IBridge.VMGold.MFWE.ICommonLibBridge)common.GetBridgeObject(configcreator,Bralerio.AppServices.BridgeFactory.VMGold.MFWE.BridgeFactoryClassList.CommonLibBridge);		
 				
 				// Throws if the DBName session value is null, which ValidateSession does not
 				// prevent on every path.
-				grpName=lookupbridge.GetGroupName(Session[SessionVariables.DBName].ToString(),Convert.ToInt32(Session[SessionVariables.GroupID]));
+				grpName=commonLibBridge.GetGroupName(Session[SessionVariables.DBName].ToString(),Convert.ToInt32(Session[SessionVariables.GroupID]));
 				lblCustName.Text=grpName;
 			}
 			catch

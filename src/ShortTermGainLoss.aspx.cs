@@ -461,7 +461,7 @@ namespace Bralerio.Web.UI.MF
                 
                 // The common-library bridge is built from a fresh data config, which the finally
                 // block disposes after the group name is read.
-                ICommonLibBridge oCommonLibBridge = (ICommonLibBridge)commonFunction01.GetBridgeObject(oCreateDataConfig, BridgeFactoryClassList.BridgeFactoryClassListCommonLib);
+                ICommonLibBridge oCommonLibBridge = (ICommonLibBridge)commonFunction01.GetBridgeObject(oCreateDataConfig, BridgeFactoryClassList.CommonLibBridge);
                 grpName = oCommonLibBridge.GetGroupName(Session[SessionVariables.DBName].ToString(), Convert.ToInt32(Session[SessionVariables.GroupID]));
                 lblCustName.Text = grpName;
                }
