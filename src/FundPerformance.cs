@@ -69,8 +69,7 @@ namespace Bralerio.Web.UI.MF
 				processGuiParemeters.Add(new ProcessParameter("IsAddedDefaultParameter",true)); 
                 processGuiParemeters.Add(new ProcessParameter("UserID", 1));
                 processGuiParemeters.Add(new ProcessParameter("AppID", ApplicationName.VMGoldMF));
-                // The literal 4 here matches DASHID.
-                processGuiParemeters.Add(new ProcessParameter("DashID", 4));
+                processGuiParemeters.Add(new ProcessParameter("DashID", DASHID));
 				processGuiParemeters.Add(new ProcessParameter("Top X Performing Funds",100)); 
 				processGuiParemeters.Add(new ProcessParameter("Fund Performance Default Subcategory",-1));
 				processGuiParemeters.Add(new ProcessParameter("Fund Perfomance Default Period",defaRankPeriod));

@@ -343,7 +343,7 @@ namespace Bralerio.Web.UI.MF
 					}
 					else
 					{
-						minValue		= Math.Abs(Math.Round((min/7),2));
+						minValue		= Math.Abs(Math.Round((min/multiplier),2));
 						minValue		= Math.Ceiling(minValue);
 						interValue		= minValue;
 						min				= -(minValue*multiplier);

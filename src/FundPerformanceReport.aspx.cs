@@ -512,12 +512,11 @@ namespace Bralerio.Web.UI.MF
             UltraGridCell cell = null;
             for (int rowCount = 0; rowCount < this.grdFundPerformance.Rows.Count; rowCount++)
             {
-                cell = this.grdFundPerformance.Rows[rowCount].Cells[1];
-                int FundID = 17;
+                cell = this.grdFundPerformance.Rows[rowCount].Cells[(int)ReportGridField.FundName];
                 // The link text uses the "@[text]url" form and the URL takes the FundID column at
-                // index 17. That index must match the FundID position in ReportGridField, so
-                // reordering the enum or the result columns changes which value is sent.
-                cell.TargetURL = "@[" + cell.Text + "]FundSnapShot.aspx?FundID=" + cell.Row.Cells[FundID].Text;
+                // index 17, the FundID position in ReportGridField, so reordering the enum or the
+                // result columns changes which value is sent.
+                cell.TargetURL = "@[" + cell.Text + "]FundSnapShot.aspx?FundID=" + cell.Row.Cells[(int)ReportGridField.FundID].Text;
             }
         }
 

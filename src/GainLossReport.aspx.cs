@@ -311,11 +311,9 @@ namespace Bralerio.Web.UI.MF
 				}
 				else
 				{
-					ugAccountGroupName= grdGainLossReport.Rows[j].Cells[1];
-                    // 16 is ReportGridField.FoliID. The link carries the hidden folio ID, while
-                    // the cell still shows the folio number.
-                    int folioIDColIndex = 16;
-                    ugAccountGroupName.TargetURL = "FolioLedgerReport.aspx?Folio=" + ugAccountGroupName.Row.Cells[folioIDColIndex].Text;
+					ugAccountGroupName= grdGainLossReport.Rows[j].Cells[(int)ReportGridField.FoliNumb];
+                    // The link carries the hidden folio ID, while the cell still shows the folio number.
+                    ugAccountGroupName.TargetURL = "FolioLedgerReport.aspx?Folio=" + ugAccountGroupName.Row.Cells[(int)ReportGridField.FoliID].Text;
 					ugAccountGroupName.Title = "click here to view all transactions pertaining to this folio";
 				}
 			}

@@ -348,7 +348,7 @@ namespace Bralerio.Web.UI.MF
 				{
 					// Holding row. The cell at position 9 links to the ledger, keyed by the hidden
 					// FoliID cell read by key rather than by position.
-					row1 =grdPortfolioReport.Rows[i].Cells[9];
+					row1 =grdPortfolioReport.Rows[i].Cells[(int)ReportGridField.FolioNo];
 					int j =10;
 					row1.TargetURL = "FolioLedgerReport.aspx?Folio=" + row1.Row.Cells.FromKey("FoliID").Text;
 					row1.Title="click here to view all transactions pertaining to this folio";
