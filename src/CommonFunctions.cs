@@ -44,15 +44,13 @@ namespace Bralerio.Web.UI.MF
 
         internal string GetLastNAV(String dbNAme)
         {
-            CreateDataConfig objCommonFunction = null;
+            CreateDataConfig objDataConfig = null;
             try
             {
-                objCommonFunction = new CreateDataConfig();
-                Object obj = GetBridgeObject(objCommonFunction, BridgeFactoryClassList.CommonLibBridge);
-                ICommonLibBridge objICommonLibBridge = ((ICommonLibBridge)obj);
-                String str = Convert.ToString(objICommonLibBridge.GetLastNAVDate
+                objDataConfig = new CreateDataConfig();
+                ICommonLibBridge objICommonLibBridge = (ICommonLibBridge)GetBridgeObject(objDataConfig, BridgeFactoryClassList.CommonLibBridge);
+                return Convert.ToString(objICommonLibBridge.GetLastNAVDate
                                               (Convert.ToString(dbNAme)));
-                return str;
             }
             catch
             {
@@ -62,9 +60,9 @@ namespace Bralerio.Web.UI.MF
             finally
             {
                 // The data config is disposed whether the bridge call succeeds or throws.
-                if (objCommonFunction != null)
+                if (objDataConfig != null)
                 {
-                    objCommonFunction.DisposeDataConfigObject();
+                    objDataConfig.DisposeDataConfigObject();
                 }
             }
         }
@@ -122,12 +120,11 @@ namespace Bralerio.Web.UI.MF
 
         internal string GetNAVTicker(string dbName, int groupID)
         {
-            CreateDataConfig objCommonFunction = null;
+            CreateDataConfig objDataConfig = null;
             try
             {
-                objCommonFunction = new CreateDataConfig();
-                Object obj = GetBridgeObject(objCommonFunction, BridgeFactoryClassList.CommonLibBridge);
-                ICommonLibBridge objICommonLibBridge = ((ICommonLibBridge)obj);
+                objDataConfig = new CreateDataConfig();
+                ICommonLibBridge objICommonLibBridge = (ICommonLibBridge)GetBridgeObject(objDataConfig, BridgeFactoryClassList.CommonLibBridge);
                 return objICommonLibBridge.GetNAVTicker(dbName, groupID);
             }
             catch
@@ -137,9 +134,9 @@ namespace Bralerio.Web.UI.MF
             }
             finally
             {
-                if (objCommonFunction != null)
+                if (objDataConfig != null)
                 {
-                    objCommonFunction.DisposeDataConfigObject();
+                    objDataConfig.DisposeDataConfigObject();
                 }
             }
         }
@@ -155,12 +152,11 @@ namespace Bralerio.Web.UI.MF
         /// </summary>
         internal string GetDefualtViewPage(string dbName, int grouID)
         {
-            CreateDataConfig objCommonFunction = null;
+            CreateDataConfig objDataConfig = null;
             try
             {
-                objCommonFunction = new CreateDataConfig();
-                Object obj = GetBridgeObject(objCommonFunction, BridgeFactoryClassList.CommonLibBridge);
-                ICommonLibBridge objICommonLibBridge = ((ICommonLibBridge)obj);
+                objDataConfig = new CreateDataConfig();
+                ICommonLibBridge objICommonLibBridge = (ICommonLibBridge)GetBridgeObject(objDataConfig, BridgeFactoryClassList.CommonLibBridge);
                 int pageIndex = objICommonLibBridge.GetDefaultView(dbName, grouID);
                 return GetPageName(pageIndex);
             }
@@ -171,9 +167,9 @@ namespace Bralerio.Web.UI.MF
             }
             finally
             {
-                if (objCommonFunction != null)
+                if (objDataConfig != null)
                 {
-                    objCommonFunction.DisposeDataConfigObject();
+                    objDataConfig.DisposeDataConfigObject();
                 }
             }
         }
@@ -290,15 +286,14 @@ namespace Bralerio.Web.UI.MF
        
         internal bool isCurrentPageDefault(string pageName, string dbName, int grouID)
         {
-            CreateDataConfig objCommonFunction = null;
+            CreateDataConfig objDataConfig = null;
             try
             {
-                objCommonFunction = new CreateDataConfig();
+                objDataConfig = new CreateDataConfig();
                 // The page key is turned into an index before the bridge call, so an unrecognised
                 // name is checked as index 0.
                 int pageIndex = GetPageIndex(pageName);
-                Object obj = GetBridgeObject(objCommonFunction, BridgeFactoryClassList.CommonLibBridge);
-                ICommonLibBridge objICommonLibBridge = ((ICommonLibBridge)obj);
+                ICommonLibBridge objICommonLibBridge = (ICommonLibBridge)GetBridgeObject(objDataConfig, BridgeFactoryClassList.CommonLibBridge);
                 return objICommonLibBridge.CheckDefaultPage(dbName, grouID, pageIndex);
             }
             catch
@@ -308,21 +303,20 @@ namespace Bralerio.Web.UI.MF
             }
             finally
             {
-                if (objCommonFunction != null)
+                if (objDataConfig != null)
                 {
-                    objCommonFunction.DisposeDataConfigObject();
+                    objDataConfig.DisposeDataConfigObject();
                 }
             }
         }
 
         internal bool UpdateDefaultViewPage(string dbName, int grouID, int defaView)
         {
-            CreateDataConfig objCommonFunction = null;
+            CreateDataConfig objDataConfig = null;
             try
             {
-                objCommonFunction = new CreateDataConfig();
-                Object obj = GetBridgeObject(objCommonFunction, BridgeFactoryClassList.CommonLibBridge);
-                ICommonLibBridge objICommonLibBridge = ((ICommonLibBridge)obj);
+                objDataConfig = new CreateDataConfig();
+                ICommonLibBridge objICommonLibBridge = (ICommonLibBridge)GetBridgeObject(objDataConfig, BridgeFactoryClassList.CommonLibBridge);
                 return objICommonLibBridge.UpdateDefaultPage(dbName, grouID, defaView);
             }
             catch
@@ -332,9 +326,9 @@ namespace Bralerio.Web.UI.MF
             }
             finally
             {
-                if (objCommonFunction != null)
+                if (objDataConfig != null)
                 {
-                    objCommonFunction.DisposeDataConfigObject();
+                    objDataConfig.DisposeDataConfigObject();
                 }
             }
         }

@@ -641,7 +641,6 @@ namespace Bralerio.Web.UI.MF
 			commFunction.UpdateDefaultViewPage(Convert.ToString(Session[SessionVariables.DBName]),
 				Convert.ToInt32(Session[SessionVariables.GroupID]),commFunction.GetPageIndex(currentPage));
 			Session[SessionVariables.HomePage] = commFunction.GetPageName(commFunction.GetPageIndex(currentPage));
-			string tmp = Session[SessionVariables.HomePage].ToString();
 			commFunction = null;
 		}
 		private void ValidateSession()

@@ -76,8 +76,7 @@ namespace Bralerio.Web.UI.MF
 				processGuiParemeters.Add(new ProcessParameter("Fund Performance Default FundOption","B"));
 				processGuiParemeters.Add(new ProcessParameter("Fund Performance Default FundReturn",retType));
                // The second argument names the detail query that the bridge runs.
-               DataSet ds=mfReportClientsDashBoardBridge.ProcessReportDataEx(processGuiParemeters, "GetFundPerformanceDetailData");
-				return ds;
+               return mfReportClientsDashBoardBridge.ProcessReportDataEx(processGuiParemeters, "GetFundPerformanceDetailData");
 			}
 
 

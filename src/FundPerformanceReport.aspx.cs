@@ -462,7 +462,6 @@ namespace Bralerio.Web.UI.MF
             // button goes to the new page without logging in again.
             commonFun.UpdateDefaultViewPage(Convert.ToString(Session[SessionVariables.DBName]), Convert.ToInt32(Session[SessionVariables.GroupID]), commonFun.GetPageIndex(currentPage));
             Session[SessionVariables.HomePage] = commonFun.GetPageName(commonFun.GetPageIndex(currentPage));
-            string str = Session[SessionVariables.HomePage].ToString();
             grdFundPerformance_SelectedRowsChange(grdFundPerformance, null);
             commonFun = null;
         }

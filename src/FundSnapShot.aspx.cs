@@ -458,17 +458,17 @@ namespace Bralerio.Web.UI.MF
 
             dividendHistoryBand = grdDividendHistory.DisplayLayout.Bands[0];
 
-            ((HeaderBase)dividendHistoryBand.Columns.FromKey("RecoDate").Header).Caption = "Record Date";
-            ((HeaderBase)dividendHistoryBand.Columns.FromKey("DiviRate").Header).Caption = "Dividend Rate";
-            ((HeaderBase)dividendHistoryBand.Columns.FromKey("DiviAmou").Header).Caption = "Dividend Amount";
+            dividendHistoryBand.Columns.FromKey("RecoDate").Header.Caption = "Record Date";
+            dividendHistoryBand.Columns.FromKey("DiviRate").Header.Caption = "Dividend Rate";
+            dividendHistoryBand.Columns.FromKey("DiviAmou").Header.Caption = "Dividend Amount";
             // These settings run after DataBind, so they are applied on top of the generic
             // alignment and widths set in the InitializeLayout handler. FromKey throws if the
             // table lacks any of these column names.
             dividendHistoryBand.Columns.FromKey("RecoDate").Format = "dd/MM/yyyy";
             dividendHistoryBand.Columns.FromKey("DiviRate").CellStyle.HorizontalAlign = System.Web.UI.WebControls.HorizontalAlign.Right;
             dividendHistoryBand.Columns.FromKey("DiviAmou").CellStyle.HorizontalAlign = System.Web.UI.WebControls.HorizontalAlign.Right;
-            ((HeaderBase)dividendHistoryBand.Columns.FromKey("DiviRate").Header).Style.HorizontalAlign = System.Web.UI.WebControls.HorizontalAlign.Right;
-            ((HeaderBase)dividendHistoryBand.Columns.FromKey("DiviAmou").Header).Style.HorizontalAlign = System.Web.UI.WebControls.HorizontalAlign.Right;
+            dividendHistoryBand.Columns.FromKey("DiviRate").Header.Style.HorizontalAlign = System.Web.UI.WebControls.HorizontalAlign.Right;
+            dividendHistoryBand.Columns.FromKey("DiviAmou").Header.Style.HorizontalAlign = System.Web.UI.WebControls.HorizontalAlign.Right;
             // Both rate and amount are padded to three integer digits and six decimals; for
             // example, 1.5 is shown as 001.500000.
             dividendHistoryBand.Columns.FromKey("DiviRate").Format = "000.000000";
@@ -488,13 +488,13 @@ namespace Bralerio.Web.UI.MF
             fundCompanyBand.Columns.FromKey("CompID").Hidden = true;
             fundCompanyBand.Columns.FromKey("InduSectID").Hidden = true;
             fundCompanyBand.Columns.FromKey("AsOnDate").Hidden = true;
-            ((HeaderBase)fundCompanyBand.Columns.FromKey("CompShorName").Header).Caption = "Company";
-            ((HeaderBase)fundCompanyBand.Columns.FromKey("MarkValu").Header).Caption = "Value(Cr.)";
-            ((HeaderBase)fundCompanyBand.Columns.FromKey("PercHold").Header).Caption = "Asset%";
+            fundCompanyBand.Columns.FromKey("CompShorName").Header.Caption = "Company";
+            fundCompanyBand.Columns.FromKey("MarkValu").Header.Caption = "Value(Cr.)";
+            fundCompanyBand.Columns.FromKey("PercHold").Header.Caption = "Asset%";
             fundCompanyBand.Columns.FromKey("PercHold").Format = "00.00";
-            ((HeaderBase)fundCompanyBand.Columns.FromKey("InduSect").Header).Caption = "Industry";
-            ((HeaderBase)fundCompanyBand.Columns.FromKey("PercHold").Header).Style.HorizontalAlign = System.Web.UI.WebControls.HorizontalAlign.Right;
-            ((HeaderBase)fundCompanyBand.Columns.FromKey("MarkValu").Header).Style.HorizontalAlign = System.Web.UI.WebControls.HorizontalAlign.Right;
+            fundCompanyBand.Columns.FromKey("InduSect").Header.Caption = "Industry";
+            fundCompanyBand.Columns.FromKey("PercHold").Header.Style.HorizontalAlign = System.Web.UI.WebControls.HorizontalAlign.Right;
+            fundCompanyBand.Columns.FromKey("MarkValu").Header.Style.HorizontalAlign = System.Web.UI.WebControls.HorizontalAlign.Right;
             fundCompanyBand.Columns.FromKey("PercHold").CellStyle.HorizontalAlign = System.Web.UI.WebControls.HorizontalAlign.Right;
             fundCompanyBand.Columns.FromKey("MarkValu").CellStyle.HorizontalAlign = System.Web.UI.WebControls.HorizontalAlign.Right;
 
@@ -642,10 +642,10 @@ namespace Bralerio.Web.UI.MF
             fundSectorBand = grdSectorAllocation.DisplayLayout.Bands[0];
 
             fundSectorBand.Columns.FromKey("FundID").Hidden = true;
-            ((HeaderBase)fundSectorBand.Columns.FromKey("PercHold").Header).Caption = "Asset%";
-            ((HeaderBase)fundSectorBand.Columns.FromKey("PercHold").Header).Style.HorizontalAlign = System.Web.UI.WebControls.HorizontalAlign.Right;
+            fundSectorBand.Columns.FromKey("PercHold").Header.Caption = "Asset%";
+            fundSectorBand.Columns.FromKey("PercHold").Header.Style.HorizontalAlign = System.Web.UI.WebControls.HorizontalAlign.Right;
             fundSectorBand.Columns.FromKey("PercHold").CellStyle.HorizontalAlign = System.Web.UI.WebControls.HorizontalAlign.Right;
-            ((HeaderBase)fundSectorBand.Columns.FromKey("InduSect").Header).Caption = "Sector";
+            fundSectorBand.Columns.FromKey("InduSect").Header.Caption = "Sector";
             fundSectorBand.Columns.FromKey("InduSectID").Hidden = true;
             fundSectorBand.Columns.FromKey("AsOnDate").Hidden = true;
 

@@ -117,7 +117,7 @@ namespace Bralerio.Web.UI.MF
 				dbParameters.Add(new DBParameter("AppDBName",dbName));
 		
 				
-				return (DataTable) lookUpBridge.LookUpData(MFLookUpType.GroupIDandGroupName,dbParameters);
+				return lookUpBridge.LookUpData(MFLookUpType.GroupIDandGroupName,dbParameters);
 			}
 			catch(SystemException err)
 			{

@@ -103,7 +103,7 @@ namespace Bralerio.Web.UI.MF
                 factREClient = new MFREClientBridgeFactory(mfdc.GetDataConfigObject());
                 // The bridge is built from a data config that the finally block disposes, so it
                 // must not be kept beyond this call.
-                iReportProcess = factREClient.GetMFREClientBridge(REClient.GainLoss) as IReportProcess;
+                iReportProcess = factREClient.GetMFREClientBridge(REClient.GainLoss);
                 commonFunctions = new CommonFunctions();
 
                 // The customer filter is a one-column table holding only the group ID.
@@ -125,9 +125,7 @@ namespace Bralerio.Web.UI.MF
                 // written.
                 paras.Add(new ProcessParameter("ShowPartialFolioNo", commonFunctions.ShowPartialFolioNo()));
 
-                DataMembers dataMembers = iReportProcess.ProcessData(paras);
-
-                return dataMembers;
+                return iReportProcess.ProcessData(paras);
 			}
 			catch(System.SystemException ex)
 			{

@@ -538,7 +538,7 @@ namespace Bralerio.Web.UI.MF
 						c.Header.Style.HorizontalAlign=HorizontalAlign.Right;
 						c.Header.SelectedStyle.HorizontalAlign=HorizontalAlign.Right;
 						c.DefaultValue =0;
-						if((ReportGridField)rec == ReportGridField.Days)
+						if(rec == ReportGridField.Days)
 							c.Width = Unit.Pixel(45);
 						break;
 					case "System.Decimal":
@@ -764,7 +764,6 @@ namespace Bralerio.Web.UI.MF
 			CommonFunctions commFuns=new CommonFunctions();
 			commFuns.UpdateDefaultViewPage(Convert.ToString(Session[SessionVariables.DBName]),Convert.ToInt32(Session[SessionVariables.GroupID]),commFuns.GetPageIndex(currentPage));
 			Session[SessionVariables.HomePage] =commFuns.GetPageName(commFuns.GetPageIndex(currentPage));
-            string temp = Session[SessionVariables.HomePage].ToString();
 			commFuns =null;
 		}
 		#endregion

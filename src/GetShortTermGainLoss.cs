@@ -286,7 +286,6 @@ namespace Bralerio.Web.UI.MF
                 tblCustomers.Rows.Add(groupID);
 
                 ProcessParameters processPara = new ProcessParameters();
-                DataMembers crpdata;
                 //Read data from COnfg file
                 datacnfg = new CreateDataConfig();
 
@@ -308,9 +307,7 @@ namespace Bralerio.Web.UI.MF
 
                 // The returned collection may be empty. Callers check Count before they read
                 // Item(0).
-                crpdata = mfClient.ProcessData(processPara);
-
-                return crpdata;
+                return mfClient.ProcessData(processPara);
             }
             catch (SystemException e)
             {

@@ -311,7 +311,6 @@ namespace Bralerio.Web.UI.MF
 			CommonFunctions objCF = new CommonFunctions();
 			objCF.UpdateDefaultViewPage(Convert.ToString(Session[SessionVariables.DBName]), Convert.ToInt32(Session[SessionVariables.GroupID]), objCF.GetPageIndex(currentPage));
 			Session[SessionVariables.HomePage] = objCF.GetPageName(objCF.GetPageIndex(currentPage));
-			string str = Session[SessionVariables.HomePage].ToString();
 			objCF = null;
 		}
 		#endregion GO click,chkDefaultPage_CheckedChanged

@@ -183,13 +183,13 @@ namespace Bralerio.Web.UI.MF
                 {
                     if(Convert.ToInt32(dv[i]["GrouID"]) == 0 && Convert.ToInt32(dv[i]["MembInde"])==0)
                     {
-                        row=(UltraGridRow)grdPortfolio.Rows[i];
+                        row=grdPortfolio.Rows[i];
                         row.Style.BackColor=Color.Lavender;
                         row.Style.Font.Bold=true;
                     }
                     else if(Convert.ToInt32(dv[i]["GrouID"]) == 0)
                     {
-                        cell=(UltraGridCell)grdPortfolio.Rows[i].Cells[FundIndex];
+                        cell=grdPortfolio.Rows[i].Cells[FundIndex];
                         cell.Value=Convert.ToString(dv[i]["Fund"]);
                         cell.Activated=false;
                         cell.ColSpan=TotalColumn - FundIndex + 1;
@@ -202,7 +202,7 @@ namespace Bralerio.Web.UI.MF
                 }
                 else
                 {
-                    cell=(UltraGridCell)(grdPortfolio.Rows[i].Cells[(int)GridField.Folio]);
+                    cell=grdPortfolio.Rows[i].Cells[(int)GridField.Folio];
                     cell.TargetURL = "FolioLedgerReport.aspx?Folio=" + cell.Row.Cells[(int)GridField.FoliID].Text;
                     cell.Title="click here to view all transactions pertaining to this folio";
                 }

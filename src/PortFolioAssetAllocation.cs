@@ -114,8 +114,7 @@ namespace Bralerio.Web.UI.MF
                 procParam.Add(new ProcessParameter("PageBreak", null));
                 procParam.Add(new ProcessParameter("AppDBName", this.appDBName));
                 procParam.Add(new ProcessParameter("TransactionsUptoDate", transactionasUptoDate));
-                DataMembers dataMembers = reReportClientBridge.ProcessData(procParam);
-                return dataMembers;
+                return reReportClientBridge.ProcessData(procParam);
             }
             catch (SystemException systemException)
             {

@@ -165,8 +165,7 @@ namespace Bralerio.Web.UI.MF
                 procParam.Add(new ProcessParameter("callByMail", 1));
                 procParam.Add(new ProcessParameter("NavDateUpTo", this.navUpTo));
 
-                DataMembers dataMembers = reReportClientBridge.ProcessData(procParam);
-                return dataMembers;
+                return reReportClientBridge.ProcessData(procParam);
             }
             catch (SystemException systemException)
             {

@@ -802,7 +802,6 @@ namespace Bralerio.Web.UI.MF
             CommonFunctions objcomfunc = new CommonFunctions();
             objcomfunc.UpdateDefaultViewPage(Convert.ToString(Session[SessionVariables.DBName]), Convert.ToInt32(Session[SessionVariables.GroupID]), objcomfunc.GetPageIndex(currentPage));
             Session[SessionVariables.HomePage] = objcomfunc.GetPageName(objcomfunc.GetPageIndex(currentPage));
-            string sss = Session[SessionVariables.HomePage].ToString();
             objcomfunc = null;
         }
         #endregion

@@ -454,7 +454,6 @@ namespace Bralerio.Web.UI.MF
             CommonFunctions CF=new CommonFunctions();
             CF.UpdateDefaultViewPage(Convert.ToString(Session[SessionVariables.DBName]), Convert.ToInt32(Session[SessionVariables.GroupID]), CF.GetPageIndex(currentPage));
             Session[SessionVariables.HomePage]=CF.GetPageName(CF.GetPageIndex(currentPage));
-            string homePage = Session[SessionVariables.HomePage].ToString();
             CF = null;
         }
 

@@ -95,8 +95,7 @@ namespace Bralerio.Web.UI.MF
                 parameters.Add(new ProcessParameter("CalculateXIRR", calculateXIRR));
                 parameters.Add(new ProcessParameter("ShowPartialFolioNo", commmonFunctions.ShowPartialFolioNo()));
 
-				DataMembers dataMembers = processObject.ProcessData(parameters);												
-				return dataMembers;
+				return processObject.ProcessData(parameters);
 			}
 			catch(System.SystemException sysException){ throw sysException;	}
 			finally

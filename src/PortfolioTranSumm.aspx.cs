@@ -793,7 +793,6 @@ namespace Bralerio.Web.UI.MF
 			Session[SessionVariables.HomePage]	=	objCommon.GetPageName(objCommon.GetPageIndex(currentPage));
 
 
-			String strHomePage	=	Session[SessionVariables.HomePage].ToString();
 			objCommon = null;
 
 		}

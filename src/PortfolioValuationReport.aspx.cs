@@ -349,7 +349,6 @@ namespace Bralerio.Web.UI.MF
 					// Holding row. The cell at position 9 links to the ledger, keyed by the hidden
 					// FoliID cell read by key rather than by position.
 					row1 =grdPortfolioReport.Rows[i].Cells[(int)ReportGridField.FolioNo];
-					int j =10;
 					row1.TargetURL = "FolioLedgerReport.aspx?Folio=" + row1.Row.Cells.FromKey("FoliID").Text;
 					row1.Title="click here to view all transactions pertaining to this folio";
 				}
@@ -435,8 +434,7 @@ namespace Bralerio.Web.UI.MF
 				col.CellStyle.Padding.Left = Unit.Pixel(3);
 				col.CellStyle.TextOverflow=TextOverflow.Ellipsis;
 				
-				string dataType = col.DataType;
-				switch(dataType)
+				switch(col.DataType)
 				{
 					case "System.Int16" : 
 					case "System.Int32" : 
@@ -581,7 +579,6 @@ namespace Bralerio.Web.UI.MF
 			CommonFunctions common=new CommonFunctions();
 			common.UpdateDefaultViewPage(Convert.ToString(Session[SessionVariables.DBName]),Convert.ToInt32(Session[SessionVariables.GroupID]),common.GetPageIndex(currentPage));
 			Session[SessionVariables.HomePage]=common.GetPageName(common.GetPageIndex(currentPage)) ;
-			string defaultPage =Session[SessionVariables.HomePage].ToString();
 			common=null;
 		}
 
@@ -676,10 +673,8 @@ namespace Bralerio.Web.UI.MF
 		}
 		protected void btnRedirect_Click(object sender, System.EventArgs e)
 		{
-			string  GroupID="";
-			GroupID=Session[SessionVariables.GroupID].ToString();
 			// The group ID comes from the session, not from the request.
-			Response.Redirect("GroupMembers.aspx?&GrouID="+GroupID);
+			Response.Redirect("GroupMembers.aspx?&GrouID="+Session[SessionVariables.GroupID].ToString());
 		}
 		protected void btntech_Click(object sender, System.EventArgs e)
 		{

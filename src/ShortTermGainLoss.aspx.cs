@@ -330,8 +330,6 @@ namespace Bralerio.Web.UI.MF
             start = Convert.ToDateTime(filterYear1.SelectedValue).ToString("dd/MM/yyyy");
             end = Convert.ToDateTime(start).AddYears(1).AddDays(-1).ToString("dd/MM/yyyy");
             period = filterYear1.SelectedItem.ToString();
-
-            period = filterYear1.SelectedItem.ToString();
             PDFExport pdfExport01 = new PDFExport();
             pdfExport01.Start = start;
             pdfExport01.End = end;
@@ -414,7 +412,6 @@ namespace Bralerio.Web.UI.MF
             // From then on btnHome_Click sends the user here.
             commonFunction04.UpdateDefaultViewPage(Convert.ToString(Session[SessionVariables.DBName]), Convert.ToInt32(Session[SessionVariables.GroupID]), commonFunction04.GetPageIndex(currentPage));
             Session[SessionVariables.HomePage] = commonFunction04.GetPageName(commonFunction04.GetPageIndex(currentPage));
-            string defaultPage = Session[SessionVariables.HomePage].ToString();
             commonFunction04 = null;
         }
 

@@ -116,14 +116,10 @@ namespace Infragistics.WebUI.UltraWebGrid
         }
     }
 
-    public abstract class HeaderBase
+    public class ColumnHeader
     {
         public string Caption { get; set; }
         public GridStyle Style { get; } = new GridStyle();
-    }
-
-    public class ColumnHeader : HeaderBase
-    {
         internal readonly UltraGridColumn Column;
 
         // The flag is accepted as the callers pass it (always true); a header made here has no column of its own.

@@ -19,8 +19,3 @@ namespace Infragistics.UltraChart.Core.Layout
 {
     internal static class NamespacePlaceholder { }
 }
-
-namespace Infragistics.UltraChart.Resources
-{
-    internal static class NamespacePlaceholder { }
-}
