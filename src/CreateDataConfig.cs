@@ -57,10 +57,10 @@ namespace Bralerio.Web.UI.MF
 
 				// A SubDomain value stored in the session selects the database in use; without it
 				// the DataLib default stays.
-				object o  = HttpContext.Current.Session[SessionVariables.SubDomain];	
-				if(o!= null)
+				object subDomain  = HttpContext.Current.Session[SessionVariables.SubDomain];	
+				if(subDomain!= null)
 				{
-					dataLib.DBInUse = Convert.ToString(o);
+					dataLib.DBInUse = Convert.ToString(subDomain);
 
 				}
 							

@@ -234,28 +234,28 @@ namespace Bralerio.Web.UI.MF
 
 				report.ReportFieldDefinitions = new FieldDefinitions();
 
-				FieldDefinition FDefinition1 = new FieldDefinition(ReportObjectType.Formula, "MainReport", 
+				FieldDefinition pageBreakFolio = new FieldDefinition(ReportObjectType.Formula, "MainReport", 
 					ReportFieldType.NONE, "?PageBreakFolio", false);
-				report.ReportFieldDefinitions.Add(FDefinition1);
+				report.ReportFieldDefinitions.Add(pageBreakFolio);
 
-				FieldDefinition FDefinition2 = new FieldDefinition(ReportObjectType.Formula, "MainReport", 
+				FieldDefinition pageBreakInvestor = new FieldDefinition(ReportObjectType.Formula, "MainReport", 
 					ReportFieldType.NONE, "?PageBreakInvestor", false);
-				report.ReportFieldDefinitions.Add(FDefinition2);
+				report.ReportFieldDefinitions.Add(pageBreakInvestor);
 
-				FieldDefinition FDefinition3 = new FieldDefinition(ReportObjectType.Formula, "MainReport", 
+				FieldDefinition pageBreakGroup = new FieldDefinition(ReportObjectType.Formula, "MainReport", 
 					ReportFieldType.NONE, "?PageBreakGroup", false);
-				report.ReportFieldDefinitions.Add(FDefinition3);
+				report.ReportFieldDefinitions.Add(pageBreakGroup);
 
-				FieldDefinition FDefinition4 = new FieldDefinition(ReportObjectType.Formula, "MainReport", 
+				FieldDefinition noPageBreaks = new FieldDefinition(ReportObjectType.Formula, "MainReport", 
 					ReportFieldType.NONE, "?NoPageBreaks", true);
-				report.ReportFieldDefinitions.Add(FDefinition4);
+				report.ReportFieldDefinitions.Add(noPageBreaks);
 
-				FieldDefinition FDefinition5 = new FieldDefinition(ReportObjectType.Formula, "MainReport", 
+				FieldDefinition showReportSubTitle = new FieldDefinition(ReportObjectType.Formula, "MainReport", 
 					ReportFieldType.NONE, "?ShowReportSubTitle", "");
-				report.ReportFieldDefinitions.Add(FDefinition5);
-				FieldDefinition FDefinition6 = new FieldDefinition(ReportObjectType.Formula, "MainReport", 
+				report.ReportFieldDefinitions.Add(showReportSubTitle);
+				FieldDefinition date = new FieldDefinition(ReportObjectType.Formula, "MainReport", 
 					ReportFieldType.NONE, "?Date", dateText);
-				report.ReportFieldDefinitions.Add(FDefinition6);
+				report.ReportFieldDefinitions.Add(date);
 
 				//Report Data
 				DataMembers members = this.GetReportData(calculateXIRR);
@@ -303,13 +303,13 @@ namespace Bralerio.Web.UI.MF
 			int k=0;
 			string fundcheck="";
 			string Foliocheck="";
-			string Foliotemp="";
+			string currFund="";
 			string currfolio="";
 			DataRow row=null;
 			int fndcheck=0;
-			decimal Invest=0;decimal Mktvalue=0;
-			decimal invcheck=0;decimal xirrtemp=0;decimal Dividends=0;
-			decimal marketValue=0;decimal investments=0;decimal withdrawals=0;
+			decimal currentValue=0;decimal absReturn=0;
+			decimal closingUnits=0;decimal xirrtemp=0;decimal Dividends=0;
+			decimal priceTotal=0;decimal investments=0;decimal withdrawals=0;
 			decimal DividendsTemp=0;
 			#region Summary...
 			// The row count grows as rows are inserted, so it is read again on every pass and k is
@@ -319,34 +319,34 @@ namespace Bralerio.Web.UI.MF
 
 				fndcheck++;
 				currfolio =Convert.ToString(reportTable.Rows[k]["FoliNumb"]);
-				Foliotemp=Convert.ToString(reportTable.Rows[k]["FundID"]);
+				currFund=Convert.ToString(reportTable.Rows[k]["FundID"]);
 				// A row continues the current group only when both the folio number and the fund
 				// ID match the previous row.
-				if(currfolio==Foliocheck && Foliotemp==fundcheck)
+				if(currfolio==Foliocheck && currFund==fundcheck)
 				{
 					fndcheck++;
 					reportTable.Rows[k]["Sequence"]=k;
-					marketValue=marketValue+(reportTable.Rows[k]["TradPric"]==System.DBNull.Value?0:Convert.ToDecimal(reportTable.Rows[k]["TradPric"]));
+					priceTotal=priceTotal+(reportTable.Rows[k]["TradPric"]==System.DBNull.Value?0:Convert.ToDecimal(reportTable.Rows[k]["TradPric"]));
 
-					invcheck =Math.Abs( reportTable.Rows[k]["cbunits"]==System.DBNull.Value?0:Convert.ToDecimal(reportTable.Rows[k]["cbunits"]));
+					closingUnits =Math.Abs( reportTable.Rows[k]["cbunits"]==System.DBNull.Value?0:Convert.ToDecimal(reportTable.Rows[k]["cbunits"]));
 					investments+=reportTable.Rows[k]["CreditAmount"]==System.DBNull.Value?0:Convert.ToDecimal(reportTable.Rows[k]["CreditAmount"]);
 
 					withdrawals +=reportTable.Rows[k]["DebitAmount"]==System.DBNull.Value?0:Convert.ToDecimal(reportTable.Rows[k]["DebitAmount"]);
 
-					// Invest is overwritten, not summed, so it holds the last row's closing units
+					// currentValue is overwritten, not summed, so it holds the last row's closing units
 					// times NAV.
-					Invest =  ((reportTable.Rows[k]["cbunits"]==System.DBNull.Value?0:Convert.ToDecimal(reportTable.Rows[k]["cbunits"])) * (reportTable.Rows[k]["NAV"]==System.DBNull.Value?0:Convert.ToDecimal(reportTable.Rows[k]["NAV"])));
+					currentValue =  ((reportTable.Rows[k]["cbunits"]==System.DBNull.Value?0:Convert.ToDecimal(reportTable.Rows[k]["cbunits"])) * (reportTable.Rows[k]["NAV"]==System.DBNull.Value?0:Convert.ToDecimal(reportTable.Rows[k]["NAV"])));
 
 					if(Convert.ToString(reportTable.Rows[k]["TranTypeDesc"]) =="Dividend Reinvestment")
 						DividendsTemp+=(reportTable.Rows[k]["CreditAmount"]==System.DBNull.Value?0:Convert.ToDecimal(reportTable.Rows[k]["CreditAmount"]));
-					// Guards against dividing by zero or a negative net investment; Mktvalue then
+					// Guards against dividing by zero or a negative net investment; absReturn then
 					// keeps its previous value.
 					if ((investments-DividendsTemp)>0)
 					{
-						// Absolute return percent. Example: Invest 1200, withdrawals 0,
+						// Absolute return percent. Example: currentValue 1200, withdrawals 0,
 						// investments 1000, no dividends gives (1200 + 0 - 1000) * 100 / 1000 =
 						// 20.
-						Mktvalue = ((Invest + System.Math.Abs(withdrawals - DividendsTemp) - (System.Math.Abs(investments) - DividendsTemp)) * 100) / (investments - DividendsTemp);
+						absReturn = ((currentValue + System.Math.Abs(withdrawals - DividendsTemp) - (System.Math.Abs(investments) - DividendsTemp)) * 100) / (investments - DividendsTemp);
 					}
 					reportTable.Rows[k]["DebitUnits"]=(reportTable.Rows[k]["DebitUnits"]==System.DBNull.Value?0:Math.Abs(Convert.ToDecimal(reportTable.Rows[k]["DebitUnits"])));
 					reportTable.Rows[k]["CreditUnits"]=(reportTable.Rows[k]["CreditUnits"]==System.DBNull.Value?0:Math.Abs(Convert.ToDecimal(reportTable.Rows[k]["CreditUnits"])));
@@ -365,11 +365,11 @@ namespace Bralerio.Web.UI.MF
 						row["TranTypeDesc"]="Closing Balance";
 						row["trandate"]=DateTime.Now;
 						row["TradPric"]=reportTable.Rows[k-1]["Nav"];
-						row["cbunits"]=invcheck;
+						row["cbunits"]=closingUnits;
 						row["FoliNumb"]=Convert.ToString(reportTable.Rows[k-1]["FoliNumb"]);
 						reportTable.Rows.InsertAt(row,k);
-						marketValue=0;
-						invcheck=0;
+						priceTotal=0;
+						closingUnits=0;
 						k++;
 						row=reportTable.NewRow(); 
 						row["AMCShorName"]="S";
@@ -377,12 +377,12 @@ namespace Bralerio.Web.UI.MF
 						
 						row["FoliNumb"]=Convert.ToString(reportTable.Rows[k-1]["FoliNumb"]);
 						row["trandate"]=Convert.ToDateTime(reportTable.Rows[k-2]["trandate"]);
-						row["TranTypeDesc"]= MakeSummaryString(investments,DividendsTemp,withdrawals,Invest,Mktvalue,xirrtemp);
+						row["TranTypeDesc"]= MakeSummaryString(investments,DividendsTemp,withdrawals,currentValue,absReturn,xirrtemp);
 						reportTable.Rows.InsertAt(row,k);
-						marketValue=0;
-						invcheck=0;
-						Invest=0;
-						Mktvalue=0;
+						priceTotal=0;
+						closingUnits=0;
+						currentValue=0;
+						absReturn=0;
 						investments=0;
 						withdrawals=0;
 						DividendsTemp=0;
@@ -409,23 +409,23 @@ namespace Bralerio.Web.UI.MF
 						row["trandate"]=DateTime.Now;
 						// The closing price is the NAV of the previous group's last row, at k-1.
 						row["TradPric"]=reportTable.Rows[k-1]["Nav"];
-						row["cbunits"]=invcheck;
+						row["cbunits"]=closingUnits;
 						row["FoliNumb"]=Convert.ToString(reportTable.Rows[k-1]["FoliNumb"]);
 						reportTable.Rows.InsertAt(row,k);
-						marketValue=0;
-						invcheck=0;
+						priceTotal=0;
+						closingUnits=0;
 						k++;
 						row=reportTable.NewRow(); 
 						row["AMCShorName"]="S";
 						row["Sequence"]=k;
 						row["FoliNumb"]=Convert.ToString(reportTable.Rows[k-1]["FoliNumb"]);
 						row["trandate"]=Convert.ToDateTime(reportTable.Rows[k-2]["trandate"]);
-						row["TranTypeDesc"]= MakeSummaryString(investments,DividendsTemp,withdrawals,Invest,Mktvalue,xirrtemp);
+						row["TranTypeDesc"]= MakeSummaryString(investments,DividendsTemp,withdrawals,currentValue,absReturn,xirrtemp);
 						reportTable.Rows.InsertAt(row,k);
-						marketValue=0;
-						invcheck=0;
-						Invest=0;
-						Mktvalue=0;
+						priceTotal=0;
+						closingUnits=0;
+						currentValue=0;
+						absReturn=0;
 						investments=0;
 						withdrawals=0;
 						DividendsTemp=0;
@@ -457,7 +457,7 @@ namespace Bralerio.Web.UI.MF
 				// and the data row it was inserted in front of.
 				k++;
 				Foliocheck=currfolio;
-				fundcheck=Foliotemp;
+				fundcheck=currFund;
 			}
 			#endregion
 			return reportTable;

@@ -172,23 +172,23 @@ namespace Bralerio.Web.UI.MF
                 // These names are the report file's parameter fields. The address, email, phone
                 // and page-break options are turned off and the sub-title flag gets an empty
                 // value.
-                FieldDefinition itemParam1 = new FieldDefinition(ReportObjectType.Main, "MainReport", ReportFieldType.SQLExpression, "?ShowReportSubTitle", "");
-                this.report.ReportFieldDefinitions.Add(itemParam1);
+                FieldDefinition showReportSubTitle = new FieldDefinition(ReportObjectType.Main, "MainReport", ReportFieldType.SQLExpression, "?ShowReportSubTitle", "");
+                this.report.ReportFieldDefinitions.Add(showReportSubTitle);
 
-                FieldDefinition itemParam2 = new FieldDefinition(ReportObjectType.Main, "MainReport", ReportFieldType.SQLExpression, "?ShowAddress", false);
-                this.report.ReportFieldDefinitions.Add(itemParam2);
+                FieldDefinition showAddress = new FieldDefinition(ReportObjectType.Main, "MainReport", ReportFieldType.SQLExpression, "?ShowAddress", false);
+                this.report.ReportFieldDefinitions.Add(showAddress);
 
-                FieldDefinition itemParam3 = new FieldDefinition(ReportObjectType.Main, "MainReport", ReportFieldType.SQLExpression, "?ShowEmail", false);
-                this.report.ReportFieldDefinitions.Add(itemParam3);
+                FieldDefinition showEmail = new FieldDefinition(ReportObjectType.Main, "MainReport", ReportFieldType.SQLExpression, "?ShowEmail", false);
+                this.report.ReportFieldDefinitions.Add(showEmail);
 
-                FieldDefinition itemParam4 = new FieldDefinition(ReportObjectType.Main, "MainReport", ReportFieldType.SQLExpression, "?ShowMobile", false);
-                this.report.ReportFieldDefinitions.Add(itemParam4);
+                FieldDefinition showMobile = new FieldDefinition(ReportObjectType.Main, "MainReport", ReportFieldType.SQLExpression, "?ShowMobile", false);
+                this.report.ReportFieldDefinitions.Add(showMobile);
 
-                FieldDefinition itemParam5 = new FieldDefinition(ReportObjectType.Main, "MainReport", ReportFieldType.SQLExpression, "?ShowLandLine", false);
-                this.report.ReportFieldDefinitions.Add(itemParam5);
+                FieldDefinition showLandLine = new FieldDefinition(ReportObjectType.Main, "MainReport", ReportFieldType.SQLExpression, "?ShowLandLine", false);
+                this.report.ReportFieldDefinitions.Add(showLandLine);
 
-                FieldDefinition itemParam6 = new FieldDefinition(ReportObjectType.Main, "MainReport", ReportFieldType.SQLExpression, "?PageBreakCustGroup", false);
-                this.report.ReportFieldDefinitions.Add(itemParam6);
+                FieldDefinition pageBreakCustGroup = new FieldDefinition(ReportObjectType.Main, "MainReport", ReportFieldType.SQLExpression, "?PageBreakCustGroup", false);
+                this.report.ReportFieldDefinitions.Add(pageBreakCustGroup);
 
                 #region -  Get Report Data
                 DataMembers reportData = GetReportData(calculateXIRR);
@@ -233,8 +233,8 @@ namespace Bralerio.Web.UI.MF
             grdtbl.Columns.Add("Sequence", typeof(int));
             grdtbl.Columns.Add("Days", typeof(int));
 
-            int memb1 = 0;
-            int memb2 = 0;
+            int currMemb = 0;
+            int prevMemb = 0;
             int i = 0;
             DataRow dr = null;
             int GroupCnt = 0;
@@ -264,14 +264,14 @@ namespace Bralerio.Web.UI.MF
             {
                 // Convert.ToInt16 throws an OverflowException for a member index outside the Int16
                 // range (above 32767).
-                memb1 = System.Convert.ToInt16(grdtbl.Rows[i]["MembInde"]);
-                // memb2 starts at 0. If the first row's member index is also 0, that member gets
+                currMemb = System.Convert.ToInt16(grdtbl.Rows[i]["MembInde"]);
+                // prevMemb starts at 0. If the first row's member index is also 0, that member gets
                 // no header row.
-                if (memb1 == memb2)
+                if (currMemb == prevMemb)
                 {
                     // Number of rows for this member minus one. A count of 1 or less means no
                     // subtotal is written for the member.
-                    MembCnt = grdtbl.Select("MembInde=" + memb1).Length - 1;
+                    MembCnt = grdtbl.Select("MembInde=" + currMemb).Length - 1;
 
                     grdtbl.Rows[i]["Sequence"] = i;
                     // Negative rates are blanked out rather than shown.
@@ -429,7 +429,7 @@ namespace Bralerio.Web.UI.MF
                 }
 
                 i = i + 1;
-                memb2 = memb1;
+                prevMemb = currMemb;
             }
             
             return grdtbl;

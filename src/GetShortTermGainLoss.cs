@@ -144,23 +144,23 @@ namespace Bralerio.Web.UI.MF
         {
             bool first = false;
             DataTable reportDetailData = null;
-            DataView reportDetailData1 = null;
+            DataView reportDetailView = null;
             try
             {
                 reportDetailData = GetReportDatatable();
 
                 if (reportDetailData != null && reportDetailData.Rows.Count > 0)
                 {
-                    reportDetailData1 = new DataView(reportDetailData);
+                    reportDetailView = new DataView(reportDetailData);
                     // Rows are shown in the order of the Sequence numbers set while header and
                     // total rows were inserted, not in the table's own order.
-                    reportDetailData1.Sort = "Sequence";
+                    reportDetailView.Sort = "Sequence";
 
-                    ugShortTermData.DataSource = reportDetailData1;
+                    ugShortTermData.DataSource = reportDetailView;
                     ugShortTermData.DataBind();
                     // Has to run after DataBind, because it styles the grid rows that binding
                     // creates. It matches grid row i to view row i.
-                    MergeRow(reportDetailData1, ugShortTermData);
+                    MergeRow(reportDetailView, ugShortTermData);
                 }
                 else
                 { // Format the grid structure
@@ -179,7 +179,7 @@ namespace Bralerio.Web.UI.MF
         private void MergeRow(DataView dv, UltraWebGrid ugShortTermData)
         {
             UltraGridRow row = null;
-            UltraGridCell cell2 = null;
+            UltraGridCell nameCell = null;
 
             // This is one column to the left of Fund. With Fund at enum position 7, the member
             // name cell starts at index 6.
@@ -212,15 +212,15 @@ namespace Bralerio.Web.UI.MF
                 {
                     // A header row carries only a member index and a short name. One wide cell
                     // holds the name across the detail columns.
-                    cell2 = ugShortTermData.Rows[i].Cells[intCellIndex];
-                    cell2.Value = Convert.ToString(dv[i]["ShorName"]);
-                    cell2.Style.CssClass = "trebeuchet13black";
-                    cell2.Style.Height = Unit.Pixel(30);
-                    cell2.Activated = false;
-                    cell2.ColSpan = intEndCellIndex - intCellIndex + 1;
-                    cell2.Text = Convert.ToString(dv[i]["ShorName"]);
-                    cell2.Style.HorizontalAlign = HorizontalAlign.Center;
-                    cell2.Style.Font.Bold = true;
+                    nameCell = ugShortTermData.Rows[i].Cells[intCellIndex];
+                    nameCell.Value = Convert.ToString(dv[i]["ShorName"]);
+                    nameCell.Style.CssClass = "trebeuchet13black";
+                    nameCell.Style.Height = Unit.Pixel(30);
+                    nameCell.Activated = false;
+                    nameCell.ColSpan = intEndCellIndex - intCellIndex + 1;
+                    nameCell.Text = Convert.ToString(dv[i]["ShorName"]);
+                    nameCell.Style.HorizontalAlign = HorizontalAlign.Center;
+                    nameCell.Style.Font.Bold = true;
                 }
             }
         }
@@ -417,14 +417,14 @@ namespace Bralerio.Web.UI.MF
 
                 // These formula values are fixed here: no page break and an empty subtitle. Only
                 // the period comes from the caller.
-                ReportData.FieldDefinition reportFieldDef0 = new ReportData.FieldDefinition(ReportObjectType.Report, "MainReport", ReportData.ReportFieldType.Formula, "?PageBreakCustGroup", pageBrk);
-                report.ReportFieldDefinitions.Add(reportFieldDef0);
+                ReportData.FieldDefinition pageBreakCustGroup = new ReportData.FieldDefinition(ReportObjectType.Report, "MainReport", ReportData.ReportFieldType.Formula, "?PageBreakCustGroup", pageBrk);
+                report.ReportFieldDefinitions.Add(pageBreakCustGroup);
 
-                ReportData.FieldDefinition reportFieldDef1 = new ReportData.FieldDefinition(ReportObjectType.Report, "MainReport", ReportData.ReportFieldType.Formula, "?ShowReportSubTitle", strReportSubTitle);
-                report.ReportFieldDefinitions.Add(reportFieldDef1);
+                ReportData.FieldDefinition showReportSubTitle = new ReportData.FieldDefinition(ReportObjectType.Report, "MainReport", ReportData.ReportFieldType.Formula, "?ShowReportSubTitle", strReportSubTitle);
+                report.ReportFieldDefinitions.Add(showReportSubTitle);
 
-                ReportData.FieldDefinition reportFieldDef2 = new ReportData.FieldDefinition(ReportObjectType.Report, "MainReport", ReportData.ReportFieldType.Formula, "?Period", strPeriod);
-                report.ReportFieldDefinitions.Add(reportFieldDef2);
+                ReportData.FieldDefinition reportPeriod = new ReportData.FieldDefinition(ReportObjectType.Report, "MainReport", ReportData.ReportFieldType.Formula, "?Period", strPeriod);
+                report.ReportFieldDefinitions.Add(reportPeriod);
 
 
                 // The data is fetched after the layout is set up. When no data members come back,
@@ -501,7 +501,7 @@ namespace Bralerio.Web.UI.MF
 
             table.Columns.Add("Sequence", typeof(Int32));
 
-            int intMembInde = 0, intMembInde1 = 0, intCounter = 0, intMemIde1 = 0, intMemIde = 0, intDefaultMember = 0, intRowCounter = 0;
+            int intMembInde = 0, intPrevMembInde = 0, intCounter = 0, intPrevMemIde = 0, intMemIde = 0, intDefaultMember = 0, intRowCounter = 0;
             decimal decRedemptionAmount = 0, decSTTAmount = 0, decPurcAmount = 0, decTotallongTerm = 0, decTotalshortTerm = 0;
             decimal redemamonunttotal = 0, sttamonunttotal = 0, purcamonunttotal = 0, longterm = 0, shortterm = 0;
 
@@ -533,7 +533,7 @@ namespace Bralerio.Web.UI.MF
 
                 // The previous index and key start at 0. When the first row has MembInde 0 and a
                 // key of 0, it is summed with no header row inserted before it.
-                if (intMembInde == intMembInde1 && intMemIde == intMemIde1)
+                if (intMembInde == intPrevMembInde && intMemIde == intPrevMemIde)
                 {
                     // This count includes the member's header row, so after subtracting 1 it
                     // equals the member's detail rows. For example, 3 detail rows plus the header
@@ -653,8 +653,8 @@ namespace Bralerio.Web.UI.MF
                 // After a header is inserted, this step moves back onto the original detail row.
                 // After a detail row, it moves to the next row.
                 intCounter = intCounter + 1;
-                intMembInde1 = intMembInde;
-                intMemIde1 = intMemIde;
+                intPrevMembInde = intMembInde;
+                intPrevMemIde = intMemIde;
             }
             return dataList;
         }

@@ -242,13 +242,11 @@ namespace Bralerio.Web.UI.MF
         {
             this.appDBName = appDBName;
             this.groupID = groupID;
-            // This local shadows the grDetail field; it holds the report data, not the group
-            // details.
-            DataTable grDetail = null;
+            DataTable reportData = null;
             DataMembers dataMember = this.GetReportData();
             if (dataMember != null && dataMember.Count > 0)
             {
-                grDetail = dataMember.Item(0).DataSource.Tables[0];
+                reportData = dataMember.Item(0).DataSource.Tables[0];
             }
             else
             {
@@ -269,7 +267,7 @@ namespace Bralerio.Web.UI.MF
             // Columns from index 5 on are treated as values, up to the members' Total column,
             // the last, which the grand total row stands for; the heading mapping assumes the
             // layout ends at 15, and later columns get no Heading.
-            for (int j = 5; j < grDetail.Columns.Count - 1; j++)
+            for (int j = 5; j < reportData.Columns.Count - 1; j++)
             {
                 reportRow = this.reportTable.NewRow();
                 switch (j)
@@ -299,20 +297,20 @@ namespace Bralerio.Web.UI.MF
 
                 // A source column named Other gets a dash as its subheading, so the word does not
                 // appear twice.
-                if (grDetail.Columns[j].ColumnName != "Other")
-                    reportRow["SubHeading"] = grDetail.Columns[j].ColumnName;
+                if (reportData.Columns[j].ColumnName != "Other")
+                    reportRow["SubHeading"] = reportData.Columns[j].ColumnName;
                 else
                     reportRow["SubHeading"] = "-";
 
-                for (int i = 0; i < grDetail.Rows.Count; i++)
+                for (int i = 0; i < reportData.Rows.Count; i++)
                 {
                     // Sums one column over all rows, with DBNull as zero; the rounded running
                     // total is rewritten each row, so the last write wins.
-                    total += (grDetail.Rows[i][j] == System.DBNull.Value) ? 0 : System.Convert.ToDecimal(grDetail.Rows[i][j]);
+                    total += (reportData.Rows[i][j] == System.DBNull.Value) ? 0 : System.Convert.ToDecimal(reportData.Rows[i][j]);
                     reportRow["Total"] = System.Math.Round(total, 0);
                     // Only the final rounded column total goes into sum, for example column totals
                     // of 10.4 and 20.6 give 10 + 21 = 31.
-                    if (i == grDetail.Rows.Count - 1)
+                    if (i == reportData.Rows.Count - 1)
                         sum += System.Math.Round(total, 0);
                 }
                 // Reset so the next column starts from zero.

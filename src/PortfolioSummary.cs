@@ -138,31 +138,31 @@ namespace Bralerio.Web.UI.MF
 
                 // The subtitle formula receives an empty string, while the subtitle text itself is
                 // set to "Group Wise".
-                FieldDefinition field = new FieldDefinition(ReportObjectType.Field, "MainReport", ReportFieldType.Formula,
+                FieldDefinition showReportSubTitle = new FieldDefinition(ReportObjectType.Field, "MainReport", ReportFieldType.Formula,
                                  "?ShowReportSubTitle", ReportSubTitle);
-                report.ReportFieldDefinitions.Add(field);
+                report.ReportFieldDefinitions.Add(showReportSubTitle);
 
                 // Address, email, mobile and landline are hidden, and there is no page break per
                 // customer group.
-                FieldDefinition field5 = new FieldDefinition(ReportObjectType.Field, "MainReport", ReportFieldType.Formula,
+                FieldDefinition showAddress = new FieldDefinition(ReportObjectType.Field, "MainReport", ReportFieldType.Formula,
                                  "?ShowAddress", false);
-                report.ReportFieldDefinitions.Add(field5);
+                report.ReportFieldDefinitions.Add(showAddress);
 
-                FieldDefinition field6 = new FieldDefinition(ReportObjectType.Field, "MainReport", ReportFieldType.Formula,
+                FieldDefinition showEmail = new FieldDefinition(ReportObjectType.Field, "MainReport", ReportFieldType.Formula,
                                "?ShowEmail", false);
-                report.ReportFieldDefinitions.Add(field6);
+                report.ReportFieldDefinitions.Add(showEmail);
 
-                FieldDefinition field7 = new FieldDefinition(ReportObjectType.Field, "MainReport", ReportFieldType.Formula,
+                FieldDefinition showMobile = new FieldDefinition(ReportObjectType.Field, "MainReport", ReportFieldType.Formula,
                                "?ShowMobile", false);
-                report.ReportFieldDefinitions.Add(field7);
+                report.ReportFieldDefinitions.Add(showMobile);
 
-                FieldDefinition field8 = new FieldDefinition(ReportObjectType.Field, "MainReport", ReportFieldType.Formula,
+                FieldDefinition showLandLine = new FieldDefinition(ReportObjectType.Field, "MainReport", ReportFieldType.Formula,
                                "?ShowLandLine", false);
-                report.ReportFieldDefinitions.Add(field8);
+                report.ReportFieldDefinitions.Add(showLandLine);
 
-                FieldDefinition field9 = new FieldDefinition(ReportObjectType.Field, "MainReport", ReportFieldType.Formula,
+                FieldDefinition pageBreakCustGroup = new FieldDefinition(ReportObjectType.Field, "MainReport", ReportFieldType.Formula,
                                "?PageBreakCustGroup", false);
-                report.ReportFieldDefinitions.Add(field9);
+                report.ReportFieldDefinitions.Add(pageBreakCustGroup);
 
                 report.DataSource = dataMembers;
 				return report;
@@ -196,8 +196,8 @@ namespace Bralerio.Web.UI.MF
             this.groupID = groupID;
             DataTable dtnew = null;
             DataTable dt = null;
-            int currcount = 0;
-            int prevcount = 0; int prevCustID = 0; int currCustId = 0;
+            int currMemberIndex = 0;
+            int prevMemberIndex = 0; int prevCustID = 0; int currCustId = 0;
             int currRowLoc = 0; int totcount; int count = 0;
             decimal Customertotalinvested = 0, CustomertotalRealized = 0, CustomerSumDividend = 0;
             decimal CustomertotalPMV = 0, Customerabsret = 0, Customerxirr = 0,Amountpayble = 0;
@@ -234,17 +234,17 @@ namespace Bralerio.Web.UI.MF
             // advances currRowLoc past every inserted row.
             while (currRowLoc <= dtnew.Rows.Count - 1)
             {
-                currcount = Convert.ToInt16(dtnew.Rows[currRowLoc]["MembInde"]);
+                currMemberIndex = Convert.ToInt16(dtnew.Rows[currRowLoc]["MembInde"]);
                 currCustId = Convert.ToInt32(dtnew.Rows[currRowLoc]["GrouID"]);
                 // The first row of each member takes the else branch, which inserts a header
                 // before it. currRowLoc then lands back on that same row, and since prev now
                 // matches, the row is accumulated on this second visit. This relies on the first
                 // row differing from the initial zero values.
-                if (currcount == prevcount && currCustId == prevCustID)
+                if (currMemberIndex == prevMemberIndex && currCustId == prevCustID)
                 {
                     // count is the member's holding count minus one, so a subtotal appears only
                     // when a member has three or more holdings.
-                    count = dtnew.Select("MembInde=" + currcount).Length-1;
+                    count = dtnew.Select("MembInde=" + currMemberIndex).Length-1;
                     dtnew.Rows[currRowLoc]["Sequence"] = currRowLoc;
                     // Negative XIRR is blanked rather than shown.
                     if (dtnew.Rows[currRowLoc]["XIRR"] != DBNull.Value && Convert.ToDecimal(dtnew.Rows[currRowLoc]["XIRR"]) < 0)
@@ -406,7 +406,7 @@ namespace Bralerio.Web.UI.MF
 
                 }
                 currRowLoc++;
-                prevcount = currcount;
+                prevMemberIndex = currMemberIndex;
                 prevCustID = currCustId;
             }           
             return dtnew;

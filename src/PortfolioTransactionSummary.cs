@@ -249,10 +249,10 @@ namespace Bralerio.Web.UI.MF
 
             // Added Sequence Column to store the sequence of columns while printing and Intilaize Variables
             dtPrintPortfolioTransactionSummary.Columns.Add("Sequence", typeof(int));
-            int iNextMemberID = 0;
+            int iPrevMemberID = 0;
             int iMemberID = 0;
             int iRowCount = 0;
-            int iNextGroupID = 0;
+            int iPrevGroupID = 0;
             int iGroupID = 0;
             int iTotalRows = 0;
             int iMemberRowcount = 0;
@@ -305,7 +305,7 @@ namespace Bralerio.Web.UI.MF
                 iMemberID = Convert.ToInt32(dtTempTotal.Rows[iRowCount]["MembInde"]);
                 iGroupID = Convert.ToInt32(dtTempTotal.Rows[iRowCount]["GrouID"]);
                 //compairing member Ids and Group Ids
-                if (iMemberID == iNextMemberID && iGroupID == iNextGroupID)
+                if (iMemberID == iPrevMemberID && iGroupID == iPrevGroupID)
                 {
                     // This counts every row with this member ID, minus one. It is only correct
                     // while no inserted row carries this member's ID. Header rows do carry it, so
@@ -473,8 +473,8 @@ namespace Bralerio.Web.UI.MF
                 // shifted down. The trackers are then updated, so that row matches and gets
                 // summed.
                 iRowCount = iRowCount + 1;
-                iNextMemberID = iMemberID;
-                iNextGroupID = iGroupID;
+                iPrevMemberID = iMemberID;
+                iPrevGroupID = iGroupID;
             }
             // This is reached only when the loop ends without returning.
             return dtTempTotal;
