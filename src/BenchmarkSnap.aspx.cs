@@ -184,7 +184,7 @@ namespace Bralerio.Web.UI.MF
         {
             double yMarkInterval = 0;
             double yrangemin = 0;
-            double temp = 0;
+            double tickStep = 0;
             double chartyTicks = 7;
             if (min < 0)
             {
@@ -196,7 +196,7 @@ namespace Bralerio.Web.UI.MF
                     // step is ceil(14/6) = 3, and the axis runs from -6 to 12 with ticks every 3.
                     double range = Math.Abs(min) + max;
                     range = Math.Ceiling(range / 6);
-                    temp = range;
+                    tickStep = range;
                     yrangemin = Math.Abs(min);
                     min = Math.Ceiling(yrangemin / range) * range;
                     min = -min;
@@ -210,7 +210,7 @@ namespace Bralerio.Web.UI.MF
                     // ceil(1.43) = 2, so the axis runs from -14 to 0.
                     yrangemin = Math.Abs(Math.Round(min / chartyTicks, 2));
                     yrangemin = Math.Ceiling(yrangemin);
-                    temp = yrangemin;
+                    tickStep = yrangemin;
                     min = -(yrangemin * chartyTicks);
                     max = 0;
                 }
@@ -220,11 +220,11 @@ namespace Bralerio.Web.UI.MF
                 // All values are zero or above: the top is cut into seven whole-number steps and
                 // raised to seven of them. For max 10 the step is ceil(10/7) = 2, so the axis runs
                 // from 0 to 14.
-                temp = Math.Ceiling(max / chartyTicks);
-                max = temp * chartyTicks;
+                tickStep = Math.Ceiling(max / chartyTicks);
+                max = tickStep * chartyTicks;
             }
-            // Whichever branch ran, temp holds the step size, which becomes the Y tick interval.
-            yMarkInterval = temp;
+            // Whichever branch ran, tickStep holds the step size, which becomes the Y tick interval.
+            yMarkInterval = tickStep;
             ultraChartBenchmarkReturns.Data.UseRowLabelsColumn = true ;
             // Column 0 is SeriesName in the table built by CreateBenchmarkReturnstable, so the
             // period names become the X labels. Moving that column changes the labels.

@@ -241,43 +241,42 @@ namespace Bralerio.Web.UI.MF
 		private void MergeRow(DataView dv)
 		{
 			UltraGridCell cell =null;
-			// Despite their names, these locals hold cell indexes taken from the enum ordinals: 0,
-			// 2, 3, 5 and 6.
-			int TranType = Convert.ToInt32(ReportGridField.trandate);
-			int FundName = Convert.ToInt32(ReportGridField.TradPric);
-			int FolioNo = Convert.ToInt32(ReportGridField.DebitAmount);
-			int XIRR = Convert.ToInt32(ReportGridField.CreditAmount);			
-			int TranUnit = Convert.ToInt32(ReportGridField.CreditUnits);			
+			// These locals hold cell indexes taken from the enum ordinals: 0, 2, 3, 5 and 6.
+			int TranDateCol = Convert.ToInt32(ReportGridField.trandate);
+			int TradPricCol = Convert.ToInt32(ReportGridField.TradPric);
+			int DebitAmountCol = Convert.ToInt32(ReportGridField.DebitAmount);
+			int CreditAmountCol = Convert.ToInt32(ReportGridField.CreditAmount);			
+			int CreditUnitsCol = Convert.ToInt32(ReportGridField.CreditUnits);			
 			// LastCol includes hidden columns, so the last span reaches the end of the band.
 			int LastCol = grdLedgerReport.DisplayLayout.Bands[0].Columns.Count-1;			
 			for (int i=0; i < dv.Count; i++)
 			{
 				if(Convert.ToString(dv[i]["AMCShorName"]) == "F")
 				{
-					cell = grdLedgerReport.Rows[i].Cells[TranType];
+					cell = grdLedgerReport.Rows[i].Cells[TranDateCol];
 					cell.Value = "Fund : "+Convert.ToString(dv[i]["TranTypeDesc"]);					
 					cell.Activated = false;
 					// With indexes 0 and 2 this spans 3 columns, covering date, description and
 					// trade price.
-					cell.ColSpan = FundName - TranType + 1;
+					cell.ColSpan = TradPricCol - TranDateCol + 1;
 					cell.Text = "Fund : "+Convert.ToString(dv[i]["TranTypeDesc"]);
 					cell.Style.HorizontalAlign = HorizontalAlign.Left;
 
-					cell = grdLedgerReport.Rows[i].Cells[FolioNo];
+					cell = grdLedgerReport.Rows[i].Cells[DebitAmountCol];
 					cell.Value = Convert.ToString(dv[i]["FundName"]);
 					cell.Activated = false;
 					// With indexes 3 and 5 this spans 3 columns, from debit amount through credit
 					// amount.
-					cell.ColSpan = XIRR - FolioNo + 1;
+					cell.ColSpan = CreditAmountCol - DebitAmountCol + 1;
 					cell.Text = Convert.ToString(dv[i]["FundName"]);
 					cell.Style.HorizontalAlign = HorizontalAlign.Center;
 
-					cell = grdLedgerReport.Rows[i].Cells[TranUnit];
+					cell = grdLedgerReport.Rows[i].Cells[CreditUnitsCol];
 					cell.Value = "Folio No.: "+Convert.ToString(dv[i]["Folio"]);
 					cell.Activated = false;
 					// The span runs from column 6 to the last column. With 20 columns that is 20 -
 					// 1 - 6 + 1 = 14 columns.
-					cell.ColSpan = LastCol - TranUnit + 1;					
+					cell.ColSpan = LastCol - CreditUnitsCol + 1;					
 					cell.Text = "Folio No.: "+Convert.ToString(dv[i]["Folio"]);
 					cell.Style.HorizontalAlign = HorizontalAlign.Right;
 					cell.Row.Style.CssClass = "trebeuchet13black";
@@ -286,19 +285,19 @@ namespace Bralerio.Web.UI.MF
 				}
 				if(Convert.ToString(dv[i]["AMCShorName"]) == "S")
 				{
-					cell = grdLedgerReport.Rows[i].Cells[TranType];					
+					cell = grdLedgerReport.Rows[i].Cells[TranDateCol];					
 					cell.Value = Convert.ToString(dv[i]["TranTypeDesc"]);
 					cell.Activated = false;
 					cell.Row.Style.CssClass = "trebeuchet11bold";
 					// The "S" text line covers every column of the row.
-					cell.ColSpan = LastCol-TranType + 1;
+					cell.ColSpan = LastCol-TranDateCol + 1;
 					cell.Text = Convert.ToString(dv[i]["TranTypeDesc"]);
 					cell.Style.HorizontalAlign = HorizontalAlign.Center;
 				}
 				if(Convert.ToString(dv[i]["AMCShorName"]) == "E")
 				{
-					cell = grdLedgerReport.Rows[i].Cells[TranType];
-					cell.ColSpan = LastCol - TranType + 1;
+					cell = grdLedgerReport.Rows[i].Cells[TranDateCol];
+					cell.ColSpan = LastCol - TranDateCol + 1;
 				}
 			}
 		}

@@ -127,8 +127,8 @@ namespace Bralerio.Web.UI.MF
 				objCommonFunctions	= new CommonFunctions();
 				WebLibrary objWebLibrary = new WebLibrary();
 
-				ILoginBridge obj	= (ILoginBridge)objCommonFunctions.GetBridgeObject(objDataConfig, BridgeFactoryClassList.LoginBridge);
-				DataRow drForgotPassword		= obj.GetForgotPassword(Session[SessionVariables.DBName].ToString(),txtLogin.Text.Trim());
+				ILoginBridge objLoginBridge	= (ILoginBridge)objCommonFunctions.GetBridgeObject(objDataConfig, BridgeFactoryClassList.LoginBridge);
+				DataRow drForgotPassword		= objLoginBridge.GetForgotPassword(Session[SessionVariables.DBName].ToString(),txtLogin.Text.Trim());
 				
                 if (drForgotPassword != null && drForgotPassword.Table.Columns.Count ==1)
                 {
@@ -154,7 +154,7 @@ namespace Bralerio.Web.UI.MF
 						lblError.Text = "Invalid Login name or Email ID";
 					}
 
-				obj				= null;
+				objLoginBridge				= null;
 				objWebLibrary	= null;
 			}
 			catch
@@ -187,9 +187,9 @@ namespace Bralerio.Web.UI.MF
 		{
 			if(this.Context.Session.IsNewSession)
 			{
-				string sessionID = Request.Headers["Cookie"];
+				string cookieHeader = Request.Headers["Cookie"];
 				
-				if (sessionID != null && sessionID.IndexOf("ASP.NET_SessionId") >= 0)
+				if (cookieHeader != null && cookieHeader.IndexOf("ASP.NET_SessionId") >= 0)
 					Response.Redirect("ReLogin.aspx?mode=3" );
 			}
 		}

@@ -76,9 +76,9 @@ namespace Bralerio.Web.UI.MF
 		{
 			get
 			{
-				System.Collections.ICollection columnNameCollection = Request.QueryString.Keys;
+				System.Collections.ICollection queryStringKeys = Request.QueryString.Keys;
 				System.Text.StringBuilder queryString = new System.Text.StringBuilder("?", 2048);				
-				foreach(string itemInCollection in columnNameCollection)
+				foreach(string itemInCollection in queryStringKeys)
 				{
 					queryString.AppendFormat("{0}={1}&", itemInCollection,Request.QueryString[itemInCollection]); 
 				}

@@ -529,8 +529,8 @@ namespace Bralerio.Web.UI.MF
                 // A new session whose request still carries a session cookie means the earlier
                 // session has expired, so the user is sent to re-login. A first visit sends no
                 // such cookie and passes through.
-                string msg = Request.Headers["Cookie"];
-                if ((null != msg) && (msg.IndexOf("ASP.NET_SessionId") >= 0))
+                string cookieHeader = Request.Headers["Cookie"];
+                if ((null != cookieHeader) && (cookieHeader.IndexOf("ASP.NET_SessionId") >= 0))
                 {
                     Response.Redirect("ReLogin.aspx?mode=3");
                 }

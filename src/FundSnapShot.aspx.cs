@@ -240,7 +240,7 @@ namespace Bralerio.Web.UI.MF
             double max = 0.0;
             double min = 0.0;
             double interval = 0.0;
-            double temp = 0.0;
+            double spread = 0.0;
             if (fundSnapShotData.Tables["REFundSnapNavTable"].Rows.Count > 0)
             {
 
@@ -280,8 +280,8 @@ namespace Bralerio.Web.UI.MF
                 // six intervals in all, so the line never touches the top or bottom edge.
                 max = Math.Round(Convert.ToDouble(fundSnapShotData.Tables["REFundSnapNavTable"].Compute("MAX(NAV)", "")), 2);
                 min = Math.Round(Convert.ToDouble(fundSnapShotData.Tables["REFundSnapNavTable"].Compute("MIN(NAV)", "")), 2);
-                temp = max - min;
-                interval = Math.Round(temp / 4, 2);
+                spread = max - min;
+                interval = Math.Round(spread / 4, 2);
                 // A flat series, or a spread under 0.02 that rounds to zero, would give a zero
                 // tick interval and an empty range. A floor of 0.01 keeps the axis at least a few
                 // hundredths wide.

@@ -276,7 +276,7 @@ namespace Bralerio.Web.UI.MF
 			int intgrp = Convert.ToInt16(ReportGridField.Fund);
             // This is the index of the last column to be merged. For example, with 30 columns this
             // is 28, and a heading that starts at column 0 spans 29 cells.
-            int intAccMember = ((grdGainLossReport.DisplayLayout.Bands[0].Columns).Count) - 2;
+            int intLastCol = ((grdGainLossReport.DisplayLayout.Bands[0].Columns).Count) - 2;
 			for(int j = 0; j<dv.Count;j++)
 			{
 				if(Convert.ToInt32(dv[j]["GrouID"])==0 && Convert.ToInt32(dv[j]["MembInde"])==0)
@@ -302,9 +302,9 @@ namespace Bralerio.Web.UI.MF
 					ugAccountGroupName.Activated = false;
 					ugAccountGroupName.Style.CssClass="trebeuchet13black";
 					ugAccountGroupName.Style.Height = Unit.Pixel(30);
-					// The heading cell covers the row from the Fund column up to intAccMember, so
+					// The heading cell covers the row from the Fund column up to intLastCol, so
 					// it reads as one wide title line.
-					ugAccountGroupName.ColSpan = intAccMember - intgrp + 1;
+					ugAccountGroupName.ColSpan = intLastCol - intgrp + 1;
 					ugAccountGroupName.Text = Convert.ToString(dv[j]["Fund"]);	
 					ugAccountGroupName.Style.HorizontalAlign = HorizontalAlign.Center;
 					ugAccountGroupName.Style.Font.Bold=true;
@@ -686,11 +686,11 @@ namespace Bralerio.Web.UI.MF
 		/// </summary>
 		private void btnPDF_Click(object sender, System.Web.UI.ImageClickEventArgs e)
 		{
-			PDFExport commfun = new PDFExport();
-			commfun.CalculateXIRR = chkCalCulateXIRR.Checked;
+			PDFExport pdfExport = new PDFExport();
+			pdfExport.CalculateXIRR = chkCalCulateXIRR.Checked;
 			// The export is passed the same XIRR choice, so the PDF matches the columns on screen.
-			commfun.ExportReport("GainLoss");
-			commfun=null;
+			pdfExport.ExportReport("GainLoss");
+			pdfExport=null;
 		}
 		#endregion
 

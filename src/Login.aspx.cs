@@ -110,8 +110,8 @@ namespace Bralerio.Web.UI.MF
                 else
                 {
                     // for Localhost testing
-                    string strReaderType = ConfigurationSettings.AppSettings["ApplicationMode"];			
-                    if (strReaderType == null )
+                    string strAppMode = ConfigurationSettings.AppSettings["ApplicationMode"];			
+                    if (strAppMode == null )
                     {
                         // A postback whose session has ended (no DBName) looks the distributor up
                         // again, so the sign-in below finds its database.

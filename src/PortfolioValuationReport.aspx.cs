@@ -303,13 +303,13 @@ namespace Bralerio.Web.UI.MF
 		/// </summary>
 		private void MergeRow(DataView dv)
 		{
-			UltraGridCell row1;
-			UltraGridRow row2;
+			UltraGridCell cell;
+			UltraGridRow row;
 												
-			int index1 = Convert.ToInt16(ReportGridField.FundName);
+			int fundNameCol = Convert.ToInt16(ReportGridField.FundName);
 			// The fund header spans from FundName up to the second-to-last grid column. For
 			// example, with 40 columns the span is 38 - 5 + 1 = 34 cells.
-			int index2 = grdPortfolioReport.DisplayLayout.Bands[0].Columns.Count - 2;	
+			int lastCol = grdPortfolioReport.DisplayLayout.Bands[0].Columns.Count - 2;	
 											
 				
 			for(int i=0; i<dv.Count; i++)
@@ -318,39 +318,39 @@ namespace Bralerio.Web.UI.MF
 				// treated as the grand total, so the data must sort it to the end.
 				if (Convert.ToInt32(dv[i]["GrouID"]) == 0 && Convert.ToInt32(dv[i]["MembInde"]) == 0)
 				{	
-					row2 =  grdPortfolioReport.Rows[i];	
-					row2.Style.CssClass = "trebeuchet11bold";
+					row =  grdPortfolioReport.Rows[i];	
+					row.Style.CssClass = "trebeuchet11bold";
 																																																					 
-					row2.Cells[index1].Text = "Total";
+					row.Cells[fundNameCol].Text = "Total";
 
 					if (i ==  dv.Count - 1)
 					{
-						row2.Style.BackgroundImage = "images/grand_bg.gif";
-						row2.Style.CssClass =  "trebeuchet11boldbg1";
-						row2.Cells[index1].Text = "Grand Total";
+						row.Style.BackgroundImage = "images/grand_bg.gif";
+						row.Style.CssClass =  "trebeuchet11boldbg1";
+						row.Cells[fundNameCol].Text = "Grand Total";
 					}					
 				}
 				else if(Convert.ToInt32(dv[i]["GrouID"]) == 0)
 				{
 					
-					row1 =  grdPortfolioReport.Rows[i].Cells[index1];
-					row1.Value = Convert.ToString(dv[i]["FundShorName"]);
-					row1.Style.CssClass = "trebeuchet13black";
-					row1.Style.Height = Unit.Pixel(30);
-					row1.Activated = false;  
-					row1.ColSpan = index2 - index1 + 1 ; 
-					row1.Text = Convert.ToString(dv[i]["FundShorName"]);
-					row1.Style.HorizontalAlign = HorizontalAlign.Center;
-					row1.Style.Font.Bold=true;
+					cell =  grdPortfolioReport.Rows[i].Cells[fundNameCol];
+					cell.Value = Convert.ToString(dv[i]["FundShorName"]);
+					cell.Style.CssClass = "trebeuchet13black";
+					cell.Style.Height = Unit.Pixel(30);
+					cell.Activated = false;  
+					cell.ColSpan = lastCol - fundNameCol + 1 ; 
+					cell.Text = Convert.ToString(dv[i]["FundShorName"]);
+					cell.Style.HorizontalAlign = HorizontalAlign.Center;
+					cell.Style.Font.Bold=true;
 					
 				}
 				else
 				{
 					// Holding row. The cell at position 9 links to the ledger, keyed by the hidden
 					// FoliID cell read by key rather than by position.
-					row1 =grdPortfolioReport.Rows[i].Cells[(int)ReportGridField.FolioNo];
-					row1.TargetURL = "FolioLedgerReport.aspx?Folio=" + row1.Row.Cells.FromKey("FoliID").Text;
-					row1.Title="click here to view all transactions pertaining to this folio";
+					cell =grdPortfolioReport.Rows[i].Cells[(int)ReportGridField.FolioNo];
+					cell.TargetURL = "FolioLedgerReport.aspx?Folio=" + cell.Row.Cells.FromKey("FoliID").Text;
+					cell.Title="click here to view all transactions pertaining to this folio";
 				}
 			}
 		}
@@ -597,10 +597,10 @@ namespace Bralerio.Web.UI.MF
 		/// </summary>
 		private void btnPDF_Click(object sender, System.Web.UI.ImageClickEventArgs e)
 		{
-			PDFExport fd = new PDFExport();
-			fd.CalculateXIRR=chkCalCulateXIRR.Checked;
-			fd.ExportReport("PortFoliSumm");
-			fd=null;
+			PDFExport pdfExport = new PDFExport();
+			pdfExport.CalculateXIRR=chkCalCulateXIRR.Checked;
+			pdfExport.ExportReport("PortFoliSumm");
+			pdfExport=null;
 		}
 
 		private void btnLogOff_Click(object sender, System.Web.UI.ImageClickEventArgs e)

@@ -122,8 +122,8 @@ namespace Bralerio.Web.UI.MF
                 // GroupMembers.aspx.
                 groupID = ConfigurationSettings.AppSettings["GroupID"].ToString();
                 //set page title
-                CommonFunctions commonFunctions03 = new CommonFunctions();
-                this.Page.Title = commonFunctions03.GetTitleName() + " - Long/Short term gain/loss report";
+                CommonFunctions commonFunction = new CommonFunctions();
+                this.Page.Title = commonFunction.GetTitleName() + " - Long/Short term gain/loss report";
 
 
                 //Validation for tech option displaying
@@ -210,18 +210,18 @@ namespace Bralerio.Web.UI.MF
         /// </summary>
         private void GetDetails()
         {
-            CommonFunctions commonFunction01 = new CommonFunctions();
-            DataTable dtFillCombo = commonFunction01.FillCombo();
+            CommonFunctions commonFunction = new CommonFunctions();
+            DataTable dtFillCombo = commonFunction.FillCombo();
             cmbReports.DataSource = dtFillCombo;
             cmbReports.DataTextField = "ReportName";
             cmbReports.DataValueField = "ReportNo";
             cmbReports.DataBind();
             cmbReports.SelectedIndex = 0;
 
-            lblNAV.Text = "NAVs Updated Upto : " + commonFunction01.GetLastNAV(Session[SessionVariables.DBName].ToString());
-            lblLastUpdated.Text = commonFunction01.GetDataLastUpdatedOn(Session[SessionVariables.DBName].ToString());
+            lblNAV.Text = "NAVs Updated Upto : " + commonFunction.GetLastNAV(Session[SessionVariables.DBName].ToString());
+            lblLastUpdated.Text = commonFunction.GetDataLastUpdatedOn(Session[SessionVariables.DBName].ToString());
 
-            commonFunction01 = null;
+            commonFunction = null;
         }
 
        /// <summary>
@@ -289,11 +289,11 @@ namespace Bralerio.Web.UI.MF
         /// <param name="e">ImageClickEventArgs e</param>
         private void btnGO_Click(object sender, System.Web.UI.ImageClickEventArgs e)
         {
-            CommonFunctions commonFunction02 = new CommonFunctions();
+            CommonFunctions commonFunction = new CommonFunctions();
             // The report number from cmbReports is mapped to a page name. Response.Redirect ends
             // the request, so the next line is not reached.
-            Response.Redirect(commonFunction02.GetPageName(Convert.ToInt16(cmbReports.SelectedValue)));
-            commonFunction02 = null;
+            Response.Redirect(commonFunction.GetPageName(Convert.ToInt16(cmbReports.SelectedValue)));
+            commonFunction = null;
         }
         #endregion
 
@@ -330,12 +330,12 @@ namespace Bralerio.Web.UI.MF
             start = Convert.ToDateTime(filterYear1.SelectedValue).ToString("dd/MM/yyyy");
             end = Convert.ToDateTime(start).AddYears(1).AddDays(-1).ToString("dd/MM/yyyy");
             period = filterYear1.SelectedItem.ToString();
-            PDFExport pdfExport01 = new PDFExport();
-            pdfExport01.Start = start;
-            pdfExport01.End = end;
-            pdfExport01.Period = period;
-            pdfExport01.ExportReport("ShortLongTerm");
-            pdfExport01 = null;            
+            PDFExport pdfExport = new PDFExport();
+            pdfExport.Start = start;
+            pdfExport.End = end;
+            pdfExport.Period = period;
+            pdfExport.ExportReport("ShortLongTerm");
+            pdfExport = null;            
         }
 
         /// <summary>
@@ -372,8 +372,8 @@ namespace Bralerio.Web.UI.MF
         /// </summary>
         private void ShowButtons()
         {
-            CommonFunctions commonFunction03 = new CommonFunctions();
-            isHomePage = commonFunction03.isCurrentPageDefault(currentPage, Convert.ToString(Session[SessionVariables.DBName]), Convert.ToInt32(Session[SessionVariables.GroupID]));
+            CommonFunctions commonFunction = new CommonFunctions();
+            isHomePage = commonFunction.isCurrentPageDefault(currentPage, Convert.ToString(Session[SessionVariables.DBName]), Convert.ToInt32(Session[SessionVariables.GroupID]));
             // Ticking the default-page box counts as being on the home page for this request too.
             // The Home button and the checkbox are hidden at once instead of waiting for the next
             // load.
@@ -397,7 +397,7 @@ namespace Bralerio.Web.UI.MF
                 btnPDF.Visible = true;
                 imgPDF.Visible = true;
             }
-            commonFunction03 = null;
+            commonFunction = null;
         }
 
         /// <summary>
@@ -407,12 +407,12 @@ namespace Bralerio.Web.UI.MF
         /// <param name="e">EventArgs e</param>
         protected void chkDefaultPage_CheckedChanged(object sender, System.EventArgs e)
         {
-            CommonFunctions commonFunction04 = new CommonFunctions();
+            CommonFunctions commonFunction = new CommonFunctions();
             // The stored default view is changed first, and then the session home page is updated.
             // From then on btnHome_Click sends the user here.
-            commonFunction04.UpdateDefaultViewPage(Convert.ToString(Session[SessionVariables.DBName]), Convert.ToInt32(Session[SessionVariables.GroupID]), commonFunction04.GetPageIndex(currentPage));
-            Session[SessionVariables.HomePage] = commonFunction04.GetPageName(commonFunction04.GetPageIndex(currentPage));
-            commonFunction04 = null;
+            commonFunction.UpdateDefaultViewPage(Convert.ToString(Session[SessionVariables.DBName]), Convert.ToInt32(Session[SessionVariables.GroupID]), commonFunction.GetPageIndex(currentPage));
+            Session[SessionVariables.HomePage] = commonFunction.GetPageName(commonFunction.GetPageIndex(currentPage));
+            commonFunction = null;
         }
 
         /// <summary>
@@ -447,18 +447,18 @@ namespace Bralerio.Web.UI.MF
         /// </summary>
         private void GetGroupName()
         {
-            CommonFunctions commonFunction01 = null;
+            CommonFunctions commonFunction = null;
             CreateDataConfig oCreateDataConfig =null ;
             
 
             try
             {
                 oCreateDataConfig = new CreateDataConfig();
-                commonFunction01 = new CommonFunctions();
+                commonFunction = new CommonFunctions();
                 
                 // The common-library bridge is built from a fresh data config, which the finally
                 // block disposes after the group name is read.
-                ICommonLibBridge oCommonLibBridge = (ICommonLibBridge)commonFunction01.GetBridgeObject(oCreateDataConfig, BridgeFactoryClassList.CommonLibBridge);
+                ICommonLibBridge oCommonLibBridge = (ICommonLibBridge)commonFunction.GetBridgeObject(oCreateDataConfig, BridgeFactoryClassList.CommonLibBridge);
                 grpName = oCommonLibBridge.GetGroupName(Session[SessionVariables.DBName].ToString(), Convert.ToInt32(Session[SessionVariables.GroupID]));
                 lblCustName.Text = grpName;
                }
@@ -468,7 +468,7 @@ namespace Bralerio.Web.UI.MF
             }
             finally
             {
-                commonFunction01 = null;
+                commonFunction = null;
                 if (oCreateDataConfig != null)
                 {
                     oCreateDataConfig.DisposeDataConfigObject();
@@ -679,9 +679,9 @@ namespace Bralerio.Web.UI.MF
 
             // Every column header moves to the second header row. Row 0 is left for the group
             // captions added next.
-            foreach (UltraGridColumn gridHeader in UgShortTermGainData.DisplayLayout.Bands[0].Columns)
+            foreach (UltraGridColumn gridColumn in UgShortTermGainData.DisplayLayout.Bands[0].Columns)
              {
-                 gridHeader.Header.RowLayoutColumnInfo.OriginY = 1;
+                 gridColumn.Header.RowLayoutColumnInfo.OriginY = 1;
              }         
 
             ColumnHeader chDetails = new ColumnHeader(true);
@@ -768,8 +768,8 @@ namespace Bralerio.Web.UI.MF
         /// </summary>
         private void ShowData()
         {
-              GetShortTermGainLoss shortTermGainLoss01 = new GetShortTermGainLoss();
-              shortTermGainLossReport = shortTermGainLoss01.GetReportDataTable(Convert.ToString(Session[SessionVariables.DBName]), Convert.ToString(Session[SessionVariables.GroupID]), start, end,period);
+              GetShortTermGainLoss shortTermGainLoss = new GetShortTermGainLoss();
+              shortTermGainLossReport = shortTermGainLoss.GetReportDataTable(Convert.ToString(Session[SessionVariables.DBName]), Convert.ToString(Session[SessionVariables.GroupID]), start, end,period);
              
 
               // Both a null result and an empty table take the no-records path.
